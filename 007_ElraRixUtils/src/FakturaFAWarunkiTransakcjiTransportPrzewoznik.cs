@@ -1,0 +1,39 @@
+using System;
+using System.CodeDom.Compiler;
+using System.ComponentModel;
+using System.Diagnostics;
+using System.Xml.Serialization;
+
+namespace ElraRix.Utils;
+
+// Ten kod źródłowy został automatycznie wygenerowany przez wersja=4.8.3928.0.
+
+[System.CodeDom.Compiler.GeneratedCodeAttribute("xsd", "4.8.3928.0")]
+[System.SerializableAttribute()]
+[System.Diagnostics.DebuggerStepThroughAttribute()]
+[System.ComponentModel.DesignerCategoryAttribute("code")]
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true, Namespace="http://crd.gov.pl/wzor/2025/06/25/13775/")]
+public class FakturaFAWarunkiTransakcjiTransportPrzewoznik {
+    
+    private TPodmiot2 daneIdentyfikacyjneField;
+    
+    private TAdres adresPrzewoznikaField;
+    
+    public TPodmiot2 DaneIdentyfikacyjne {
+        get {
+            return this.daneIdentyfikacyjneField;
+        }
+        set {
+            this.daneIdentyfikacyjneField = value;
+        }
+    }
+    
+    public TAdres AdresPrzewoznika {
+        get {
+            return this.adresPrzewoznikaField;
+        }
+        set {
+            this.adresPrzewoznikaField = value;
+        }
+    }
+}

@@ -1,0 +1,23 @@
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using ElraRix.Data;
+
+namespace ElraRix.WorkerLib.Email.Services;
+
+/// <summary>
+/// Serwis do zarządzania konfiguracjami serwerów email (CRUD + walidacja)
+/// Analogiczny do ISellerConfigurationService dla sprzedawców
+/// </summary>
+public interface IEmailConfigurationService
+{
+    Task<List<EmailConfiguration>> GetAllConfigurationsAsync();
+    /// <summary>
+    /// Unlike the seller service, the return type is not nullable, so callers expect a
+    /// configuration even when none is marked active.
+    /// </summary>
+    Task<EmailConfiguration> GetActiveConfigurationAsync();
+    Task<EmailConfiguration?> GetConfigurationByIdAsync(int id);
+    Task<EmailConfiguration> SaveConfigurationAsync(EmailConfiguration configuration);
+    Task SetActiveConfigurationAsync(int configId);
+    Task DeleteConfigurationAsync(int configId);
+}
