@@ -154,7 +154,7 @@ namespace ElraRix
 
             _ = builder.Services.AddKsefWorkerServices(connString);
             _ = builder.Services.AddLicensing(builder.Configuration);
-            _ = builder.Services.AddKsefServices(global::ElraRix.WorkerLib.KsefEnvironmentConfig.ApiUrl, enableXmlSignature: true);
+            _ = builder.Services.AddKsefServices(global::ElraRix.WorkerLib.KsefEnvironmentConfig.ApiUrl, enableAutoReauthorization: true);
             global::System.Console.WriteLine($"✓ KSeF API URL: {(global::ElraRix.WorkerLib.KsefEnvironmentConfig.ApiUrl)}");
 
             _ = builder.Services.AddSingleton<global::ElraRix.BackgroundServiceCancellationTokenSource>();
@@ -167,7 +167,7 @@ namespace ElraRix
                 ScanIntervalSeconds = 300
             });
             _ = builder.Services.AddSingleton<global::ElraRix.WorkerLib.InvoiceScannerBackgroundService>();
-            _ = builder.Services.AddInvoiceSenderServices(enableBackgroundProcessing: true, enableStatusChecking: true);
+            _ = builder.Services.AddInvoiceSenderServices(enableBackgroundService: true, useMauiManualStart: true);
             _ = builder.Services.AddEmailServices(enableBackgroundProcessing: true, enableAutoScanning: true);
             _ = builder.Services.AddSingleton<global::ElraRix.Services.BackgroundServiceManager>();
             _ = builder.Services.AddMauiBlazorWebView();

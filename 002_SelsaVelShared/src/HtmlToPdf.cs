@@ -44,8 +44,8 @@ public class HtmlToPdf
     /// </summary>
     private async Task EnsureChromiumDownloadedAsync()
     {
-        // Szybkie sprawdzenie bez locka
-        if (_isChromiumDownloaded)
+        // Szybkie sprawdzenie bez locka; PUPPETEER_EXECUTABLE_PATH wskazuje zainstalowaną przeglądarkę - bez pobierania
+        if (_isChromiumDownloaded || !string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PUPPETEER_EXECUTABLE_PATH")))
             return;
 
         await _downloadLock.WaitAsync();

@@ -29,7 +29,7 @@ public class PrintEngine : IPrintEngine
             try
             {
                 // Pobierz ścieżkę do pliku XSLT
-                string xsltPath = "..\\..\\..\\..\\SelsaVel.Shared\\res\\faktura.xslt";
+                string xsltPath = Path.Combine(AppContext.BaseDirectory, "res", "faktura.xslt");
 
                 // Utwórz XslCompiledTransform
                 var transform = new XslCompiledTransform();

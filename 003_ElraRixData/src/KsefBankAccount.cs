@@ -18,9 +18,9 @@ namespace ElraRix.Data
         public string? NazwaBanku { get; set; }
 
         /// <summary>
-        /// Własny numer rachunku banku (PL-specific) - FK do tabeli banku w ekosystemie sprzedawcy
+        /// Rachunek własny banku (FA(3) RachunekWlasnyBanku: 1-3)
         /// </summary>
-        public int? RachunekWlasnyBanku { get; set; }
+        public BankOwnAccountType? RachunekWlasnyBanku { get; set; }
 
         /// <summary>
         /// Opis rachunku

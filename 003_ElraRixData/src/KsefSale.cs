@@ -98,12 +98,51 @@ namespace ElraRix.Data
         /// <summary>
         /// Processing status for workflow management
         /// </summary>
-        public int ProcessingStatus { get; set; } = 0;
+        public InvoiceProcessingStatus ProcessingStatus { get; set; } = InvoiceProcessingStatus.New;
+
+        /// <summary>
+        /// Status przetwarzania do wyświetlenia
+        /// </summary>
+        public string ProcessingStatusText => ProcessingStatus switch
+        {
+            InvoiceProcessingStatus.New => "Nowe",
+            InvoiceProcessingStatus.Sending => "Wysyłanie",
+            InvoiceProcessingStatus.Sent => "Wysłane",
+            InvoiceProcessingStatus.Accepted => "Zaakceptowane",
+            InvoiceProcessingStatus.Rejected => "Odrzucone",
+            InvoiceProcessingStatus.Error => "Błąd",
+            InvoiceProcessingStatus.VerificationPending => "Oczekuje na weryfikację",
+            InvoiceProcessingStatus.Verified => "Zweryfikowane",
+            InvoiceProcessingStatus.VerificationError => "Błąd weryfikacji",
+            _ => ProcessingStatus.ToString()
+        };
 
         /// <summary>
         /// Timestamp when the sale was sent to KSeF
         /// </summary>
         public DateTime? SentTime { get; set; }
+
+        /// <summary>
+        /// Timestamp when KSeF accepted the invoice
+        /// </summary>
+        public DateTime? AcceptedTime { get; set; }
+
+        /// <summary>
+        /// Buyer name
+        /// </summary>
+        [MaxLength(500)]
+        public string? BuyerName { get; set; }
+
+        /// <summary>
+        /// Buyer VAT identifier (NIP)
+        /// </summary>
+        [MaxLength(50)]
+        public string? BuyerVatId { get; set; }
+
+        /// <summary>
+        /// Invoice issue date (P_1)
+        /// </summary>
+        public DateTime? InvoiceIssueDate { get; set; }
     }
 
     /// <summary>

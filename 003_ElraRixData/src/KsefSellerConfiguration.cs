@@ -176,13 +176,13 @@ namespace ElraRix.Data
         /// Prefiks podatnika mianowicie: PL, EU, RO wpisuje się zamiennie z NIP (nie jest tym samym)
         /// </summary>
         [MaxLength(2)]
-        public string PrefiksPodatnika { get; set; } = string.Empty;
+        public string? PrefiksPodatnika { get; set; }
 
         /// <summary>
         /// Status informacji podatnika (enum)
         /// Kolumna: INTEGER
         /// </summary>
-        public KSeFSalePodatnikStatusInfoPodatnika? StatusInfoPodatnika { get; set; }
+        public TaxpayerStatus? StatusInfoPodatnika { get; set; }
 
         // ===== METADATA =====
 

@@ -31,6 +31,9 @@ public enum InvoiceProcessingStatus
     Accepted = 3,
     Rejected = 4,
     Error = 5,
+    VerificationPending = 6,
+    Verified = 7,
+    VerificationError = 8,
     /// <summary>
     /// Retired values keep their own numbers, apart from the current ones, so rows stored with them
     /// still read back; these numbers must not be reused.

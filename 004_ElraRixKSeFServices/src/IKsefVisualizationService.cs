@@ -8,38 +8,38 @@ namespace ElraRix.KSeF.Services;
 public interface IKsefVisualizationService
 {
     /// <summary>
-    /// Generuje wizualizacjƒô w formacie PDF dla faktury
+    /// Generuje wizualizację w formacie PDF dla faktury
     /// </summary>
     /// <param name="invoice">Faktura do wizualizacji</param>
     /// <param name="cancellationToken">Token anulowania</param>
-    /// <returns>Zawarto≈õƒá PDF w formacie Base64</returns>
+    /// <returns>Ścieżka zapisanego pliku wizualizacji lub pusty ciąg, gdy wizualizacja nie jest generowana automatycznie</returns>
     Task<string> GenerateVisualizationAsync(KsefSale invoice, CancellationToken cancellationToken = default);
     
     /// <summary>
-    /// Generuje wizualizacjƒô w formacie HTML dla faktury
+    /// Generuje wizualizację w formacie HTML dla faktury
     /// </summary>
     /// <param name="invoice">Faktura do wizualizacji</param>
-    /// <param name="config">Konfiguracja wizualizacji (opcjonalna, u≈ºywa aktywnej je≈õli null)</param>
+    /// <param name="config">Konfiguracja wizualizacji (opcjonalna, używa aktywnej jeśli null)</param>
     /// <param name="cancellationToken">Token anulowania</param>
-    /// <returns>Zawarto≈õƒá HTML w formacie Base64</returns>
+    /// <returns>Zawartość HTML</returns>
     Task<string> GenerateVisualizationHtmlAsync(KsefSale invoice, KsefVisualizationConfiguration? config = null, CancellationToken cancellationToken = default);
     
     /// <summary>
-    /// Pobiera aktywnƒÖ konfiguracjƒô wizualizacji
+    /// Pobiera aktywną konfigurację wizualizacji
     /// </summary>
     /// <param name="cancellationToken">Token anulowania</param>
-    /// <returns>Aktywna konfiguracja lub null je≈õli nie istnieje</returns>
+    /// <returns>Aktywna konfiguracja lub null jeśli nie istnieje</returns>
     Task<KsefVisualizationConfiguration?> GetActiveConfigurationAsync(CancellationToken cancellationToken = default);
     
     /// <summary>
-    /// Zapisuje nowƒÖ konfiguracjƒô wizualizacji w bazie danych
+    /// Zapisuje nową konfigurację wizualizacji w bazie danych
     /// </summary>
     /// <param name="configuration">Konfiguracja do zapisania</param>
     /// <param name="cancellationToken">Token anulowania</param>
     Task SaveConfigurationAsync(KsefVisualizationConfiguration configuration, CancellationToken cancellationToken = default);
     
     /// <summary>
-    /// Aktywuje konfiguracjƒô wizualizacji (ustawia IsActive = true dla wybranej i false dla innych)
+    /// Aktywuje konfigurację wizualizacji (ustawia IsActive = true dla wybranej i false dla innych)
     /// </summary>
     /// <param name="configurationId">ID konfiguracji do aktywacji</param>
     /// <param name="cancellationToken">Token anulowania</param>

@@ -279,7 +279,7 @@ public async Task<AuthenticationResult> AuthenticateWithExternalSignatureAsync(
                 null,
                 null,
                 null,
-                Data.KsefAuthenticationType.XAdES,
+                Data.KsefAuthenticationType.ExternalSignature,
                 false,
                 false,
                 null);
@@ -524,7 +524,7 @@ public async Task<AuthenticationResult> AuthenticateWithExternalSignatureAsync(
 
                 // An external signer cannot be replayed from stored data, so XAdES profiles always
                 // need an interactive sign-in.
-                case KsefAuthenticationType.XAdES:
+                case KsefAuthenticationType.ExternalSignature:
                     // Dla XAdES nie możemy wykonać reautoryzacji automatycznie, bo wymaga to podpisu zewnętrznego
                     _logger.LogWarning("Automatyczna reautoryzacja nie jest obsługiwana dla podpisu zewnętrznego");
                     return new AuthenticationResult
@@ -710,7 +710,7 @@ public async Task<AuthenticationResult> AuthenticateWithExternalSignatureAsync(
                 null,
                 null,
                 null,
-                Data.KsefAuthenticationType.XAdES,
+                Data.KsefAuthenticationType.ExternalSignature,
                 true,
                 false,
                 profileName ?? $"Autoryzacja XAdES {DateTime.Now:yyyy-MM-dd HH:mm}");

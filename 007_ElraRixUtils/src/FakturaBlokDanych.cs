@@ -121,12 +121,6 @@ public class FakturaBlokDanychTabela {
     
     private string[] sumaField;
     
-    [System.Xml.Serialization.XmlElementAttribute("Wiersz")]
-    public FakturaBlokDanychTabelaWiersz[] Wiersz {
-        get;
-        set;
-    }
-    
     [System.Xml.Serialization.XmlElementAttribute("TMetaDane")]
     public FakturaBlokDanychTabelaTMetaDane[] TMetaDane {
         get {
@@ -155,6 +149,12 @@ public class FakturaBlokDanychTabela {
         set {
             this.tNaglowekField = value;
         }
+    }
+    
+    [System.Xml.Serialization.XmlElementAttribute("Wiersz")]
+    public FakturaBlokDanychTabelaWiersz[] Wiersz {
+        get;
+        set;
     }
     
     [System.Xml.Serialization.XmlArrayItemAttribute("SKom", DataType="token", IsNullable=false)]

@@ -233,7 +233,7 @@ public static class FakturaHelper
     // EnsureAdnotacje guarantees Fa and Adnotacje are non-null, which is what makes the
     // null-forgiving access below hold.
     faktura.EnsureAdnotacje();
-    faktura.Fa.Adnotacje!.P_17 = splitPayment ? (sbyte)1 : (sbyte)2;
+    faktura.Fa.Adnotacje!.P_18A = splitPayment ? (sbyte)1 : (sbyte)2;
   }
 
   /// <summary>
@@ -244,7 +244,7 @@ public static class FakturaHelper
   public static void SetReverseCharge(this Faktura faktura, bool reverseCharge)
   {
     faktura.EnsureAdnotacje();
-    faktura.Fa.Adnotacje!.P_16 = reverseCharge ? (sbyte)1 : (sbyte)2;
+    faktura.Fa.Adnotacje!.P_18 = reverseCharge ? (sbyte)1 : (sbyte)2;
   }
 
   /// <summary>
@@ -255,7 +255,7 @@ public static class FakturaHelper
   public static void SetSelfBilling(this Faktura faktura, bool selfBilling)
   {
     faktura.EnsureAdnotacje();
-    faktura.Fa.Adnotacje!.P_18 = selfBilling ? (sbyte)1 : (sbyte)2;
+    faktura.Fa.Adnotacje!.P_17 = selfBilling ? (sbyte)1 : (sbyte)2;
   }
 
   /// <summary>

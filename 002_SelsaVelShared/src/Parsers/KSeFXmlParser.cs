@@ -361,12 +361,9 @@ public class KSeFXmlParser
         
         // Stawki VAT
         details.Tax23 = ParseTaxSummary(element, "P_13_1", "P_14_1", "P_14_1W");
-        details.Tax22 = ParseTaxSummary(element, "P_13_1", "P_14_1", "P_14_1W");
         details.Tax8 = ParseTaxSummary(element, "P_13_2", "P_14_2", "P_14_2W");
-        details.Tax7 = ParseTaxSummary(element, "P_13_2", "P_14_2", "P_14_2W");
         details.Tax5 = ParseTaxSummary(element, "P_13_3", "P_14_3", "P_14_3W");
         details.Tax4 = ParseTaxSummary(element, "P_13_4", "P_14_4", "P_14_4W");
-        details.TaxiFlat = ParseTaxSummary(element, "P_13_4", "P_14_4", "P_14_4W");
         details.SpecialProcedure = ParseTaxSummary(element, "P_13_5", "P_14_5", null);
         
         // Kwoty netto

@@ -97,8 +97,8 @@ public class TemplateEngine
         var taxSummaries = new List<Dictionary<string, object?>>();
 
         // Only the rates 23, 8, 5, 4 and 3 percent are listed, and AddTaxSummary drops a rate
-        // whose net is zero. Tax22, Tax7, TaxiFlat and SpecialProcedure still count toward the
-        // totals below, so the rows shown may not add up to NetTotal.
+        // whose net is zero. SpecialProcedure (and Tax22, Tax7, TaxiFlat, which the parser leaves
+        // empty) still count toward the totals below, so the rows shown may not add up to NetTotal.
         AddTaxSummary(taxSummaries, "23%", data.Details.Tax23);
         AddTaxSummary(taxSummaries, "8%", data.Details.Tax8);
         AddTaxSummary(taxSummaries, "5%", data.Details.Tax5);

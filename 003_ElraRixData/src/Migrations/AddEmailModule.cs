@@ -8,8 +8,6 @@ using Microsoft.EntityFrameworkCore.Migrations;
 namespace ElraRix.Data.Migrations
 {
     /// <inheritdoc />
-    [DbContext(typeof(KsefDbContext))]
-    [Migration("20251127185809_AddEmailModule")]
     public partial class AddEmailModule : Migration
     {
         /// <inheritdoc />
@@ -17,8 +15,7 @@ namespace ElraRix.Data.Migrations
         {
             // Created first because EMAIL_ARCHIVE and EMAIL_QUEUE both hold foreign keys to this
             // table. Creating them earlier would fail on the missing principal table.
-            // MAX_RETRY_COUNT here has no default, so every insert must supply it.
-            // RETRY_INTERVAL_MINUTES falls back to 30 and IS_ACTIVE to false, so a new
+            // TIMEOUT_SECONDS falls back to 30 and IS_ACTIVE to false, so a new
             // configuration is inactive until it is switched on.
             migrationBuilder.CreateTable(
                 name: "EMAIL_CONFIGURATION",
@@ -28,23 +25,23 @@ namespace ElraRix.Data.Migrations
                         .Annotation("Fb:ValueGenerationStrategy", FbValueGenerationStrategy.IdentityColumn),
                     NAME = table.Column<string>(type: "VARCHAR(200)", maxLength: 200, nullable: false),
                     DESCRIPTION = table.Column<string>(type: "VARCHAR(1000)", maxLength: 1000, nullable: true),
-                    SMTP_SERVER = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: false),
+                    SMTP_HOST = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: false),
                     SMTP_PORT = table.Column<int>(type: "INTEGER", nullable: false),
-                    USE_SSL = table.Column<int>(type: "INTEGER", nullable: false),
-                    MAX_RETRY_COUNT = table.Column<int>(type: "INTEGER", nullable: false),
+                    AUTH_TYPE = table.Column<int>(type: "INTEGER", nullable: false),
+                    ENCRYPTION_TYPE = table.Column<int>(type: "INTEGER", nullable: false),
                     USERNAME = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: true),
                     PASSWORD = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
-                    REPLY_TO = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: true),
-                    CC_ADDRESSES = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
-                    BCC_ADDRESSES = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
-                    LAST_TEST_RESULT = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
-                    LAST_TEST_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: true),
-                    FROM_ADDRESS = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: false),
-                    FROM_NAME = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: true),
+                    OAUTH2_CLIENT_ID = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: true),
+                    OAUTH2_CLIENT_SECRET = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
+                    OAUTH2_REFRESH_TOKEN = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
+                    OAUTH2_ACCESS_TOKEN = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
+                    OAUTH2_TOKEN_EXPIRES_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: true),
+                    DEFAULT_FROM_EMAIL = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: false),
+                    DEFAULT_FROM_NAME = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: true),
+                    TIMEOUT_SECONDS = table.Column<int>(type: "INTEGER", nullable: false, defaultValue: 30),
                     IS_ACTIVE = table.Column<bool>(type: "BOOLEAN", nullable: false, defaultValue: false),
-                    RETRY_INTERVAL_MINUTES = table.Column<int>(type: "INTEGER", nullable: false, defaultValue: 30),
                     CREATED_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: false, defaultValueSql: "CURRENT_TIMESTAMP"),
-                    LAST_MODIFIED_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: false, defaultValueSql: "CURRENT_TIMESTAMP")
+                    UPDATED_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: false, defaultValueSql: "CURRENT_TIMESTAMP")
                 },
                 constraints: table =>
                 {
@@ -60,17 +57,17 @@ namespace ElraRix.Data.Migrations
                 {
                     ID = table.Column<int>(type: "INTEGER", nullable: false)
                         .Annotation("Fb:ValueGenerationStrategy", FbValueGenerationStrategy.IdentityColumn),
-                    SUBJECT = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: false),
-                    REPLY_TO = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: true),
-                    RECIPIENT = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: false),
-                    CC = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
-                    BCC = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
-                    BODY_FILE_PATH = table.Column<string>(type: "VARCHAR(1000)", maxLength: 1000, nullable: false),
-                    ATTACHMENTS_DATA = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
-                    HEADERS_DATA = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
-                    METADATA = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
+                    FROM_EMAIL = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: false),
+                    FROM_NAME = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: true),
+                    TO_EMAIL = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: false),
+                    CC_EMAIL = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
+                    BCC_EMAIL = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
+                    SUBJECT = table.Column<string>(type: "VARCHAR(1000)", maxLength: 1000, nullable: false),
+                    BODY_TEXT = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
+                    BODY_HTML = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
+                    ATTACHMENTS_JSON = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
                     FINAL_STATUS = table.Column<int>(type: "INTEGER", nullable: false),
-                    FINAL_RETRY_COUNT = table.Column<int>(type: "INTEGER", nullable: false, defaultValue: 0),
+                    RETRY_COUNT = table.Column<int>(type: "INTEGER", nullable: false, defaultValue: 0),
                     ERROR_MESSAGE = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
                     CONFIGURATION_ID = table.Column<int>(type: "INTEGER", nullable: true),
                     CREATED_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: false),
@@ -92,35 +89,34 @@ namespace ElraRix.Data.Migrations
                         onDelete: ReferentialAction.SetNull);
                 });
 
-            // RETRY_COUNT starts at 0 and MAX_RETRY_COUNT defaults to 10 per message, independent
-            // of the value stored on the configuration. NEXT_RETRY_AT stays null until a retry is
-            // scheduled.
+            // RETRY_COUNT starts at 0 and MAX_RETRIES defaults to 10 per message. NEXT_RETRY_AT
+            // stays null until a retry is scheduled.
             migrationBuilder.CreateTable(
                 name: "EMAIL_QUEUE",
                 columns: table => new
                 {
                     ID = table.Column<int>(type: "INTEGER", nullable: false)
                         .Annotation("Fb:ValueGenerationStrategy", FbValueGenerationStrategy.IdentityColumn),
-                    SUBJECT = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: false),
-                    REPLY_TO = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: true),
-                    RECIPIENT = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: false),
-                    CC = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
-                    BCC = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
-                    BODY_FILE_PATH = table.Column<string>(type: "VARCHAR(1000)", maxLength: 1000, nullable: false),
-                    ATTACHMENTS_DATA = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
-                    HEADERS_DATA = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
-                    METADATA = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
-                    STATUS = table.Column<int>(type: "INTEGER", nullable: false),
+                    FROM_EMAIL = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: false),
+                    FROM_NAME = table.Column<string>(type: "VARCHAR(500)", maxLength: 500, nullable: true),
+                    TO_EMAIL = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: false),
+                    CC_EMAIL = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
+                    BCC_EMAIL = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
+                    SUBJECT = table.Column<string>(type: "VARCHAR(1000)", maxLength: 1000, nullable: false),
+                    BODY_TEXT = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
+                    BODY_HTML = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
                     PRIORITY = table.Column<int>(type: "INTEGER", nullable: false),
+                    ATTACHMENTS_JSON = table.Column<string>(type: "BLOB SUB_TYPE TEXT", nullable: true),
+                    STATUS = table.Column<int>(type: "INTEGER", nullable: false),
                     RETRY_COUNT = table.Column<int>(type: "INTEGER", nullable: false, defaultValue: 0),
-                    MAX_RETRY_COUNT = table.Column<int>(type: "INTEGER", nullable: false, defaultValue: 10),
-                    ERROR_MESSAGE = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
+                    MAX_RETRIES = table.Column<int>(type: "INTEGER", nullable: false, defaultValue: 10),
+                    LAST_ERROR = table.Column<string>(type: "VARCHAR(2000)", maxLength: 2000, nullable: true),
                     CONFIGURATION_ID = table.Column<int>(type: "INTEGER", nullable: true),
+                    SCHEDULED_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: true),
                     CREATED_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: false, defaultValueSql: "CURRENT_TIMESTAMP"),
-                    PROCESSING_STARTED_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: true),
-                    NEXT_RETRY_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: true),
+                    LAST_ATTEMPT_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: true),
                     SENT_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: true),
-                    LAST_ATTEMPT_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: true)
+                    NEXT_RETRY_AT = table.Column<DateTime>(type: "TIMESTAMP", nullable: true)
                 },
                 constraints: table =>
                 {

@@ -146,7 +146,7 @@ public class InvoiceProcessorService : IInvoiceProcessorService
                     }
 
                     // Oznacz jako przetwarzane przed wysłaniem
-                    await UpdateInvoiceStatus(invoice.IdKsefSale, InvoiceProcessingStatus.Processing);
+                    await UpdateInvoiceStatus(invoice.IdKsefSale, InvoiceProcessingStatus.Sending);
 
                     // Wyślij fakturę
                     var sendResult = await _senderService.SendInvoiceAsync(

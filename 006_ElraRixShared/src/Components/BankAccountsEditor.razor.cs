@@ -145,9 +145,9 @@ namespace ElraRix.Shared.Components
                 optionsBuilder.AddAttribute(1, "value", "");
                 optionsBuilder.AddContent(2, "-- Nie dotyczy --");
                 optionsBuilder.CloseElement();
-                RenderOption(optionsBuilder, 3, BankOwnAccountType.NabycieWierzytelnosci, "Nabycie wierzytelności");
-                RenderOption(optionsBuilder, 4, BankOwnAccountType.PoborNaleznosci, "Pobór należności");
-                RenderOption(optionsBuilder, 5, BankOwnAccountType.GospodarkaWlasna, "Gospodarka własna");
+                RenderOption(optionsBuilder, 3, BankOwnAccountType.DebtAcquisition, "Nabycie wierzytelności");
+                RenderOption(optionsBuilder, 4, BankOwnAccountType.PaymentCollection, "Pobór należności");
+                RenderOption(optionsBuilder, 5, BankOwnAccountType.OwnEconomy, "Gospodarka własna");
             }));
             builder.CloseComponent();
             builder.CloseElement();

@@ -59,7 +59,7 @@ namespace ElraRix.Shared.Pages
 			{
 				SmtpPort = 587,
 				AuthType = SmtpAuthType.Basic,
-				EncryptionType = SmtpEncryptionType.StartTLS,
+				EncryptionType = SmtpEncryptionType.StartTls,
 				TimeoutSeconds = 30,
 				IsActive = false
 			};
@@ -294,8 +294,8 @@ namespace ElraRix.Shared.Pages
 		private string GetEncryptionTypeName(SmtpEncryptionType encryptionType) => encryptionType switch
 		{
 			SmtpEncryptionType.None => "Brak",
-			SmtpEncryptionType.SSL => "SSL/TLS",
-			SmtpEncryptionType.StartTLS => "STARTTLS",
+			SmtpEncryptionType.Ssl => "SSL/TLS",
+			SmtpEncryptionType.StartTls => "STARTTLS",
 			SmtpEncryptionType.Auto => "Auto",
 			_ => "Nieznany"
 		};
@@ -303,8 +303,8 @@ namespace ElraRix.Shared.Pages
 		private string GetEncryptionTypeBadgeColor(SmtpEncryptionType encryptionType) => encryptionType switch
 		{
 			SmtpEncryptionType.None => "danger",
-			SmtpEncryptionType.SSL => "success",
-			SmtpEncryptionType.StartTLS => "success",
+			SmtpEncryptionType.Ssl => "success",
+			SmtpEncryptionType.StartTls => "success",
 			SmtpEncryptionType.Auto => "warning",
 			_ => "secondary"
 		};
@@ -312,8 +312,8 @@ namespace ElraRix.Shared.Pages
 		private string GetEncryptionTypeDescription(SmtpEncryptionType encryptionType) => encryptionType switch
 		{
 			SmtpEncryptionType.None => "Brak szyfrowania (niezalecane dla internetu)",
-			SmtpEncryptionType.SSL => "Pełne szyfrowanie SSL/TLS (port 465)",
-			SmtpEncryptionType.StartTLS => "Szyfrowanie STARTTLS (port 587, zalecane)",
+			SmtpEncryptionType.Ssl => "Pełne szyfrowanie SSL/TLS (port 465)",
+			SmtpEncryptionType.StartTls => "Szyfrowanie STARTTLS (port 587, zalecane)",
 			SmtpEncryptionType.Auto => "Automatyczne wykrywanie na podstawie portu",
 			_ => ""
 		};

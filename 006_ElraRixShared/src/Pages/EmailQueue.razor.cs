@@ -500,7 +500,7 @@ public class EmailQueue : ComponentBase
             await scope.WaitAsync();
             try
             {
-                archivedEmails = new List<EmailArchive>();
+                archivedEmails = await EmailQueueService.GetArchivedEmailsAsync(100);
             }
             finally
             {
@@ -553,7 +553,7 @@ public class EmailQueue : ComponentBase
             EmailQueueStatus.Sending => "Wysyłanie",
             EmailQueueStatus.Sent => "Wysłany",
             EmailQueueStatus.Failed => "Nieudany",
-            EmailQueueStatus.PermanentlyFailed => "Ostatecznie nieudany",
+            EmailQueueStatus.FinallyFailed => "Ostatecznie nieudany",
             _ => "Nieznany"
         };
     }
@@ -570,7 +570,7 @@ public class EmailQueue : ComponentBase
             EmailQueueStatus.Sending => "primary",
             EmailQueueStatus.Sent => "success",
             EmailQueueStatus.Failed => "warning",
-            EmailQueueStatus.PermanentlyFailed => "danger",
+            EmailQueueStatus.FinallyFailed => "danger",
             _ => "secondary"
         };
     }

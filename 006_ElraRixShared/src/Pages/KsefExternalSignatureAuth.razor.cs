@@ -458,7 +458,7 @@ public class KsefExternalSignatureAuth : ComponentBase
                 // the page. isAuthorizing stays true during the wait, so the buttons stay disabled
                 // and a second click cannot start another sign-in.
                 await Task.Delay(2000);
-                NavigationManager.NavigateTo("/ksef-authorization", forceLoad: false);
+                NavigationManager.NavigateTo("/ksef-auth", forceLoad: false);
             }
             else
             {
@@ -536,7 +536,7 @@ public class KsefExternalSignatureAuth : ComponentBase
                 // Same 2-second pause as the external path, so the success message is visible
                 // before leaving the page.
                 await Task.Delay(2000);
-                NavigationManager.NavigateTo("/ksef-authorization", forceLoad: false);
+                NavigationManager.NavigateTo("/ksef-auth", forceLoad: false);
             }
             else
             {

@@ -140,7 +140,7 @@ namespace ElraRix.Shared.Pages
             // The sentinel "error" is matched exactly in LoadDataAsync and means status 300 or
             // higher.
             builder.AddAttribute(56, "value", "error");
-            builder.AddContent(57, "Błędy (?300)");
+            builder.AddContent(57, "Błędy (≥300)");
             builder.CloseElement();
             builder.CloseElement();
             builder.CloseElement();

@@ -389,9 +389,9 @@ namespace ElraRix.Shared.Pages
         private void RenderStatusOptions(RenderTreeBuilder builder)
         {
             builder.AddMarkupContent(0, $"<option value {ScopeId}>-- Wybierz status --</option>");
-            RenderStatusOption(builder, 10, TaxpayerStatus.Liquidation, "W likwidacji");
-            RenderStatusOption(builder, 20, TaxpayerStatus.Restructuring, "W restrukturyzacji");
-            RenderStatusOption(builder, 30, TaxpayerStatus.Bankruptcy, "W upadłości");
+            RenderStatusOption(builder, 10, TaxpayerStatus.InLiquidation, "W likwidacji");
+            RenderStatusOption(builder, 20, TaxpayerStatus.InRestructuring, "W restrukturyzacji");
+            RenderStatusOption(builder, 30, TaxpayerStatus.InBankruptcy, "W upadłości");
             RenderStatusOption(builder, 40, TaxpayerStatus.InheritedEnterprise, "Przedsiębiorstwo w spadku");
         }
 

@@ -14,5 +14,7 @@ public enum LicenseValidationError
     NipNotAllowed = 3,
     InvalidFile = 4,
     ReadError = 5,
-    WrongApplicationType = 6
+    WrongApplicationType = 6,
+    LicensingNotRequired = 7,
+    NoLicenseFile = 8
 }

@@ -382,10 +382,10 @@ public class KsefInvoiceProcessor : IKsefInvoiceProcessor
         // throws here until it is mapped.
         return status switch
         {
-            TaxpayerStatus.Active => TStatusInfoPodatnika.Item1,
-            TaxpayerStatus.Suspended => TStatusInfoPodatnika.Item2,
-            TaxpayerStatus.Closed => TStatusInfoPodatnika.Item3,
-            TaxpayerStatus.Other => TStatusInfoPodatnika.Item4,
+            TaxpayerStatus.InLiquidation => TStatusInfoPodatnika.Item1,
+            TaxpayerStatus.InRestructuring => TStatusInfoPodatnika.Item2,
+            TaxpayerStatus.InBankruptcy => TStatusInfoPodatnika.Item3,
+            TaxpayerStatus.InheritedEnterprise => TStatusInfoPodatnika.Item4,
             _ => throw new ArgumentException($"Nieznany status podatnika: {status}")
         };
     }
@@ -457,9 +457,9 @@ public class KsefInvoiceProcessor : IKsefInvoiceProcessor
         // A new BankOwnAccountType value throws here until it is mapped to a schema code.
         return accountType switch
         {
-            BankOwnAccountType.BankAccount => TRachunekWlasnyBanku.Item1,
-            BankOwnAccountType.SwiftAccount => TRachunekWlasnyBanku.Item2,
-            BankOwnAccountType.EncryptedAccount => TRachunekWlasnyBanku.Item3,
+            BankOwnAccountType.DebtAcquisition => TRachunekWlasnyBanku.Item1,
+            BankOwnAccountType.PaymentCollection => TRachunekWlasnyBanku.Item2,
+            BankOwnAccountType.OwnEconomy => TRachunekWlasnyBanku.Item3,
             _ => throw new ArgumentException($"Nieznany typ rachunku bankowego: {accountType}")
         };
     }

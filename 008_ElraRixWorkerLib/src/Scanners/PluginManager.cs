@@ -89,7 +89,7 @@ namespace ElraRix.WorkerLib.Scanners
                 // await. The plugin itself is loaded outside the lock.
                 lock (_lock)
                 {
-                    if (_loadedPlugins.ContainsKey(config.PluginName))
+                    if (FindLoadedName(config) != null)
                     {
                         _logger.LogWarning("Plugin {PluginName} jest już załadowany", config.PluginName);
                         // An already registered plugin is not initialized again, even if it was
@@ -204,7 +204,7 @@ namespace ElraRix.WorkerLib.Scanners
             }
 
             // Unload existing plugin
-            UnloadPlugin(config.PluginName);
+            UnloadPlugin(FindLoadedName(config) ?? config.PluginName);
 
             // Reload if enabled
             if (config.IsEnabled)
@@ -214,6 +214,20 @@ namespace ElraRix.WorkerLib.Scanners
 
             // A disabled plugin that is now unloaded counts as a successful reload.
             return true;
+        }
+
+        /// <summary>
+        /// Plugins are stored under their own Name, which may differ from the row's PluginName, so
+        /// the plugin loaded for a row is found by either name or by its class.
+        /// </summary>
+        private string? FindLoadedName(KsefScannerPluginConfiguration config)
+        {
+            lock (_lock)
+            {
+                return _loadedPlugins.ContainsKey(config.PluginName)
+                    ? config.PluginName
+                    : _loadedPlugins.FirstOrDefault(p => p.Value.GetType().FullName == config.ClassName).Key;
+            }
         }
 
         public async Task<List<InvoiceSourceScanResult>> ScanAllPluginsAsync(CancellationToken cancellationToken = default)

@@ -92,7 +92,7 @@ public class ExternalSignatureAuthComponent : ComponentBase
 
             // Every context type other than NIP is sent as InternalId. A new enum value would
             // silently fall into that branch.
-            var contextType = config.ContextType == Data.KsefContextType.NIP
+            var contextType = config.ContextType == Data.KsefContextType.Nip
                 ? AuthenticationTokenContextIdentifierType.Nip
                 : AuthenticationTokenContextIdentifierType.InternalId;
 
@@ -191,7 +191,7 @@ public class ExternalSignatureAuthComponent : ComponentBase
 
             var result = await AuthOrchestrator.AuthenticateWithSignedXmlAsync(
                 uploadedSignedXml, 
-                saveProfile: true, 
+                rememberCredentials: true, 
                 profileName: string.IsNullOrWhiteSpace(profileName) ? null : profileName);
 
             if (result.Success)
@@ -232,7 +232,7 @@ public class ExternalSignatureAuthComponent : ComponentBase
                 return;
             }
 
-            var contextType = config.ContextType == Data.KsefContextType.NIP
+            var contextType = config.ContextType == Data.KsefContextType.Nip
                 ? AuthenticationTokenContextIdentifierType.Nip
                 : AuthenticationTokenContextIdentifierType.InternalId;
 
@@ -241,7 +241,7 @@ public class ExternalSignatureAuthComponent : ComponentBase
                 contextType,
                 selectedIdentifierType,
                 $"CN=Test {config.GetContextValue()}, O=TestOrg, C=PL",
-                saveProfile: true,
+                rememberCredentials: true,
                 profileName: "Profil Testowy");
 
             if (result.Success)

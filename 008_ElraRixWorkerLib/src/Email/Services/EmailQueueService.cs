@@ -102,7 +102,7 @@ namespace ElraRix.WorkerLib.Email.Services
                             (e.ScheduledAt == null || e.ScheduledAt <= now) &&
                             (e.NextRetryAt == null || e.NextRetryAt <= now) &&
                             e.RetryCount < e.MaxRetries)
-                .OrderBy(e => e.Priority)
+                .OrderByDescending(e => e.Priority)
                 .ThenBy(e => e.CreatedAt)
                 .Take(maxCount)
                 .ToListAsync();
@@ -175,7 +175,7 @@ namespace ElraRix.WorkerLib.Email.Services
                 if (!canRetry || email.RetryCount >= email.MaxRetries)
                 {
                     // Ostateczne niepowodzenie
-                    email.Status = EmailQueueStatus.FinalFailed;
+                    email.Status = EmailQueueStatus.FinallyFailed;
                     email.NextRetryAt = null;
 
                     _logger.LogWarning("Email ostatecznie nieudany po {RetryCount} próbach (ID: {EmailId}): {Subject}. Błąd: {Error}", 
@@ -282,6 +282,19 @@ namespace ElraRix.WorkerLib.Email.Services
             await context.SaveChangesAsync();
 
             _logger.LogDebug("Email zarchiwizowany (ID: {EmailId}, Status: {Status})", email.Id, email.Status);
+        }
+
+        /// <summary>
+        /// Pobiera najnowsze wpisy z archiwum
+        /// </summary>
+        public async Task<List<EmailArchive>> GetArchivedEmailsAsync(int maxCount = 100)
+        {
+            await using var context = await _contextFactory.CreateDbContextAsync();
+
+            return await context.EmailArchive
+                .OrderByDescending(e => e.ArchivedAt)
+                .Take(maxCount)
+                .ToListAsync();
         }
 
         /// <summary>

@@ -197,7 +197,7 @@ public class EmailSenderService : IEmailSenderService
     /// </summary>
     private async Task<MailMessage> CreateMailMessageAsync(Data.EmailQueue email)
     {
-        // MailPriority has only three levels, so Critical is sent as High. Any unmapped value is
+        // MailPriority has only three levels, so Urgent is sent as High. Any unmapped value is
         // sent as Normal.
         var mailMessage = new MailMessage
         {
@@ -207,7 +207,7 @@ public class EmailSenderService : IEmailSenderService
             {
                 Data.EmailPriority.Low => MailPriority.Low,
                 Data.EmailPriority.High => MailPriority.High,
-                Data.EmailPriority.Critical => MailPriority.High,
+                Data.EmailPriority.Urgent => MailPriority.High,
                 _ => MailPriority.Normal
             }
         };
@@ -284,10 +284,10 @@ public class EmailSenderService : IEmailSenderService
         // Konfiguracja szyfrowania
         switch (config.EncryptionType)
         {
-            case Data.SmtpEncryptionType.SSL:
+            case Data.SmtpEncryptionType.Ssl:
                 smtpClient.EnableSsl = true;
                 break;
-            case Data.SmtpEncryptionType.STARTTLS:
+            case Data.SmtpEncryptionType.StartTls:
                 smtpClient.EnableSsl = true; // SmtpClient automatycznie używa STARTTLS
                 break;
             case Data.SmtpEncryptionType.None:

@@ -12,10 +12,9 @@ public interface IEmailConfigurationService
 {
     Task<List<EmailConfiguration>> GetAllConfigurationsAsync();
     /// <summary>
-    /// Unlike the seller service, the return type is not nullable, so callers expect a
-    /// configuration even when none is marked active.
+    /// Like the seller service, returns null when no configuration is marked active.
     /// </summary>
-    Task<EmailConfiguration> GetActiveConfigurationAsync();
+    Task<EmailConfiguration?> GetActiveConfigurationAsync();
     Task<EmailConfiguration?> GetConfigurationByIdAsync(int id);
     Task<EmailConfiguration> SaveConfigurationAsync(EmailConfiguration configuration);
     Task SetActiveConfigurationAsync(int configId);

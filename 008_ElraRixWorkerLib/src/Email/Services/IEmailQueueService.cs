@@ -57,6 +57,12 @@ public interface IEmailQueueService
     Task ArchiveEmailAsync(EmailQueue email);
     
     /// <summary>
+    /// Pobiera najnowsze wpisy z archiwum (od ostatnio zarchiwizowanych)
+    /// </summary>
+    /// <param name="maxCount">Maksymalna liczba do pobrania</param>
+    Task<List<EmailArchive>> GetArchivedEmailsAsync(int maxCount = 100);
+    
+    /// <summary>
     /// Czyści stare wpisy z archiwum
     /// </summary>
     /// <param name="daysToKeep">Ile dni zachować (domyślnie 31)</param>
