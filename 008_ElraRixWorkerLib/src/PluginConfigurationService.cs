@@ -5,7 +5,7 @@ using Microsoft.EntityFrameworkCore;
 namespace ElraRix.WorkerLib;
 
 /// <summary>
-/// Serwis konfiguracji wtyczek (KSEF_SCANNER_PLUGIN_CONFIG). Włączenie/wyłączenie i usunięcie
+/// Serwis konfiguracji wtyczek (KSEF_SCANNER_PLUGIN_CONFIG). Zapis, włączenie/wyłączenie i usunięcie
 /// trafiają też do załadowanych pluginów (IPluginManager), więc wyłączony plugin przestaje skanować.
 /// </summary>
 public class PluginConfigurationService : IPluginConfigurationService
@@ -51,7 +51,8 @@ public class PluginConfigurationService : IPluginConfigurationService
 
     /// <summary>
     /// Zapisuje nową konfigurację lub aktualizuje pola edytowane w UI (nazwa, biblioteka, klasa,
-    /// ustawienia, włączenie, priorytet). Nazwa pluginu musi być unikalna.
+    /// ustawienia, włączenie, priorytet). Nazwa pluginu musi być unikalna. Po zapisie plugin jest
+    /// przeładowywany w IPluginManager jak w TogglePluginAsync (włączony działa od razu z nowymi ustawieniami).
     /// </summary>
     public async Task<KsefScannerPluginConfiguration> SaveConfigurationAsync(KsefScannerPluginConfiguration configuration)
     {
@@ -69,6 +70,7 @@ public class PluginConfigurationService : IPluginConfigurationService
             configuration.UpdatedAt = now;
             context.ScannerPluginConfigurations.Add(configuration);
             await context.SaveChangesAsync();
+            await _pluginManager.ReloadPluginAsync(configuration.Id);
             return configuration;
         }
 
@@ -84,6 +86,7 @@ public class PluginConfigurationService : IPluginConfigurationService
         existing.UpdatedAt = now;
 
         await context.SaveChangesAsync();
+        await _pluginManager.ReloadPluginAsync(existing.Id);
         return existing;
     }
 

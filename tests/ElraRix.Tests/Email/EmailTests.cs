@@ -161,6 +161,10 @@ public sealed class EmailTests : IClassFixture<SmtpServerFixture>, IDisposable
         Assert.Null(await queue.GetEmailByIdAsync(id));
         var mail = Assert.Single(_smtp.Received(), m => m.Contains("FV_7_2025.html"));
         Assert.Contains(Convert.ToBase64String(Encoding.UTF8.GetBytes(html))[..40], mail.Replace("\r\n", ""));
+        // Both bodies as alternative parts: text/plain with the text, text/html with the HTML.
+        string Part(string type, string body) => $"Content-Type: {type}; charset=utf-8\r\nContent-Transfer-Encoding: base64\r\n\r\n{Convert.ToBase64String(Encoding.UTF8.GetBytes(body))}\r\n";
+        Assert.Contains(Part("text/plain", "Treść"), mail);
+        Assert.Contains(Part("text/html", request.BodyHtml), mail);
     }
 
     [Fact]

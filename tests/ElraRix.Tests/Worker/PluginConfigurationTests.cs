@@ -16,7 +16,7 @@ public sealed class PluginConfigurationTests : IDisposable
     public void Dispose() => _host.Dispose();
 
     [Fact]
-    public async Task Toggle_ReachesLoadedPlugin_PriorityOrdersRows()
+    public async Task SaveAndToggle_ReachLoadedPlugin_PriorityOrdersRows()
     {
         await _host.Get<BuiltInPluginRegistrationService>().StartAsync(default);
         var plugins = _host.Get<IPluginConfigurationService>();
@@ -27,6 +27,13 @@ public sealed class PluginConfigurationTests : IDisposable
 
         Assert.True(await plugins.TogglePluginAsync(row.Id, true));
         Assert.True(manager.GetPlugin(row.PluginName)!.IsEnabled);
+
+        row.IsEnabled = true;
+        row.ConfigurationJson = JsonSerializer.Serialize(new { SourceDirectory = _host.Dir, ProcessedFolder = "Zaimportowane2" });
+        await plugins.SaveConfigurationAsync(row);
+        File.WriteAllText(Path.Combine(_host.Dir, "jpk.xml"), "<JPK><Naglowek/><Podmiot1/></JPK>");
+        Assert.Equal(0, Assert.Single(await manager.ScanAllPluginsAsync()).InvoicesFailed);
+        Assert.True(File.Exists(Path.Combine(_host.Dir, "Zaimportowane2", "jpk.xml")));
 
         Assert.True(await plugins.TogglePluginAsync(row.Id, false));
         Assert.Null(manager.GetPlugin(row.PluginName));

@@ -224,17 +224,21 @@ public class EmailSenderService : IEmailSenderService
         // Ustawianie treści
         if (!string.IsNullOrEmpty(email.BodyHtml))
         {
-            // When both bodies are present, HTML becomes the main body and the text is added as a
-            // text/plain alternate view. When neither is present, the body stays empty.
+            // When both bodies are present, the text becomes the main body (the text/plain part,
+            // first) and the HTML a text/html alternate view (last), both UTF-8. When neither is
+            // present, the body stays empty.
             mailMessage.Body = email.BodyHtml;
             mailMessage.IsBodyHtml = true;
             
-            // Dodaj też alternatywną treść tekstową jeśli istnieje
+            // Treść tekstowa jako główna, HTML jako widok alternatywny, jeśli istnieją obie
             if (!string.IsNullOrEmpty(email.BodyText))
             {
-                var plainView = AlternateView.CreateAlternateViewFromString(
-                    email.BodyText, System.Text.Encoding.UTF8, "text/plain");
-                mailMessage.AlternateViews.Add(plainView);
+                mailMessage.Body = email.BodyText;
+                mailMessage.BodyEncoding = System.Text.Encoding.UTF8;
+                mailMessage.IsBodyHtml = false;
+                var htmlView = AlternateView.CreateAlternateViewFromString(
+                    email.BodyHtml, System.Text.Encoding.UTF8, "text/html");
+                mailMessage.AlternateViews.Add(htmlView);
             }
         }
         else if (!string.IsNullOrEmpty(email.BodyText))
