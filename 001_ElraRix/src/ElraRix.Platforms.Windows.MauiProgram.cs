@@ -250,6 +250,7 @@ namespace ElraRix
 
                     global::System.Console.WriteLine($"ERROR migrating database: {ex.Message}");
                     global::System.Console.WriteLine(ex.StackTrace);
+                    throw;
                 }
             }).GetAwaiter().GetResult();
 
