@@ -917,29 +917,46 @@ public class TemplateEngine
     /// </summary>
     private string RenderTemplate(string template, Dictionary<string, object?> context)
     {
+        // Rendered section and raw output is held under a per-call marker and put back after the
+        // last pass, so text inside it is not parsed as tags again
+        var marker = Guid.NewGuid().ToString("N");
+        var sections = new List<string>();
+
         // Handle {{#Section}}...{{/Section}} blocks
         template = Regex.Replace(template,
             @"\{\{#(\w+(?:\.\w+)?)\}\}(.*?)\{\{/\1\}\}",
-            match => RenderSection(match.Groups[1].Value, match.Groups[2].Value, context, false),
+            match => HoldSection(sections, marker, RenderSection(match.Groups[1].Value, match.Groups[2].Value, context, false)),
             RegexOptions.Singleline);
 
         // Handle {{^Section}}...{{/Section}} blocks (inverted)
         template = Regex.Replace(template,
             @"\{\{\^(\w+(?:\.\w+)?)\}\}(.*?)\{\{/\1\}\}",
-            match => RenderSection(match.Groups[1].Value, match.Groups[2].Value, context, true),
+            match => HoldSection(sections, marker, RestoreSections(RenderSection(match.Groups[1].Value, match.Groups[2].Value, context, true), sections, marker)),
             RegexOptions.Singleline);
 
         // Handle {{{var}}} (no escape)
         template = Regex.Replace(template,
             @"\{\{\{([\w\.]+)\}\}\}",
-            match => RenderVariable(match.Groups[1].Value, context, false));
+            match => HoldSection(sections, marker, RenderVariable(match.Groups[1].Value, context, false)));
 
         // Handle {{var}} (escaped - with dots for nested access)
         template = Regex.Replace(template,
             @"\{\{([\w\.]+)\}\}",
             match => RenderVariable(match.Groups[1].Value, context, escape: true));
 
-        return template;
+        return RestoreSections(template, sections, marker);
+    }
+
+    private static string HoldSection(List<string> sections, string marker, string rendered)
+    {
+        sections.Add(rendered);
+        return $"{marker}{sections.Count - 1}{marker}";
+    }
+
+    private static string RestoreSections(string text, List<string> sections, string marker)
+    {
+        return Regex.Replace(text, marker + @"(\d+)" + marker,
+            m => sections[int.Parse(m.Groups[1].Value)]);
     }
 
     /// <summary>
@@ -964,6 +981,9 @@ public class TemplateEngine
 
         if (!shouldRender)
             return "";
+
+        if (negated)
+            return RenderTemplate(content, context);
 
         // Handle list iteration
         if (value is System.Collections.IEnumerable && !(value is string) && !(value is Dictionary<string, object?>))

@@ -42,6 +42,17 @@ public class PrintEngineTests
     }
 
     [Fact]
+    public void PrintEngineTmpl_InvertedSection_ShowsItsTextForAnInvoiceWithoutLines()
+    {
+        var engine = new PrintEngineTmpl();
+        engine.SetCustomTemplate("{{#Items}}{{Position}}{{/Items}}{{^Items}}Brak pozycji{{/Items}}");
+        var withoutLines = Regex.Replace(PrintSample.Xml, "<FaWiersz>.*?</FaWiersz>", "", RegexOptions.Singleline);
+
+        Assert.Equal("1", engine.PrintHtml(PrintSample.Xml, PrintSample.KsefNumber, KsefLink, null));
+        Assert.Equal("Brak pozycji", engine.PrintHtml(withoutLines, PrintSample.KsefNumber, KsefLink, null));
+    }
+
+    [Fact]
     public void PrintEngineXslMF_ShowsKsefNumber_WithQrAfterIt()
     {
         var html = new PrintEngineXslMF().PrintHtml(PrintSample.Xml, PrintSample.KsefNumber, "data:image/png;base64,AAAA", null);
