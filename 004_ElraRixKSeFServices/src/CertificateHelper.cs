@@ -150,21 +150,22 @@ public static class CertificateHelper
         
         // ToByteArrayUnsigned drops the sign byte, which RSAParameters requires; for example a
         // 2048-bit modulus gives 256 bytes, not 257.
+        var modulusBytes = rsaParams.Modulus.ToByteArrayUnsigned();
+        int halfLength = (modulusBytes.Length + 1) / 2;
         var rsaParams2 = new RSAParameters
         {
-            Modulus = rsaParams.Modulus.ToByteArrayUnsigned(),
+            Modulus = modulusBytes,
             Exponent = rsaParams.PublicExponent.ToByteArrayUnsigned(),
-            D = rsaParams.Exponent.ToByteArrayUnsigned(),
-            P = rsaParams.P.ToByteArrayUnsigned(),
-            Q = rsaParams.Q.ToByteArrayUnsigned(),
-            DP = rsaParams.DP.ToByteArrayUnsigned(),
-            DQ = rsaParams.DQ.ToByteArrayUnsigned(),
-            InverseQ = rsaParams.QInv.ToByteArrayUnsigned()
+            D = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(modulusBytes.Length, rsaParams.Exponent),
+            P = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(halfLength, rsaParams.P),
+            Q = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(halfLength, rsaParams.Q),
+            DP = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(halfLength, rsaParams.DP),
+            DQ = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(halfLength, rsaParams.DQ),
+            InverseQ = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(halfLength, rsaParams.QInv)
         };
 
         // ImportParameters expects consistent lengths, such as D matching the modulus length and
-        // P, Q, DP, DQ and InverseQ at half of it; values with leading zero bytes dropped may not
-        // meet this.
+        // P, Q, DP, DQ and InverseQ at half of it; the values above are padded to these lengths.
         rsa.ImportParameters(rsaParams2);
 
         logger?.LogInformation(
@@ -208,8 +209,9 @@ public static class CertificateHelper
         var ecParams2 = new ECParameters
         {
             Curve = GetECCurve(domainParams, curveName),
-            D = ecParams.D.ToByteArrayUnsigned()
+            D = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray((domainParams.N.BitLength + 7) / 8, ecParams.D)
         };
+        int fieldLength = (domainParams.Curve.FieldSize + 7) / 8;
 
         // Wyznacz punkt publiczny Q
         var publicPoint = domainParams.G.Multiply(ecParams.D).Normalize();
@@ -217,12 +219,11 @@ public static class CertificateHelper
         // carry the public point.
         ecParams2.Q = new ECPoint
         {
-            X = publicPoint.AffineXCoord.ToBigInteger().ToByteArrayUnsigned(),
-            Y = publicPoint.AffineYCoord.ToBigInteger().ToByteArrayUnsigned()
+            X = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(fieldLength, publicPoint.AffineXCoord.ToBigInteger()),
+            Y = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(fieldLength, publicPoint.AffineYCoord.ToBigInteger())
         };
 
-        // Coordinates are unpadded, so a coordinate with a leading zero byte is shorter than the
-        // field size and may be rejected on import.
+        // Coordinates are padded to the field size and D to the order length, as import expects.
         ecdsa.ImportParameters(ecParams2);
 
         logger?.LogInformation(

@@ -1,3 +1,5 @@
+using System.Security.Cryptography;
+using System.Security.Cryptography.X509Certificates;
 using System.Text.RegularExpressions;
 using ElraRix.Data;
 using ElraRix.KSeF.Services;
@@ -55,6 +57,23 @@ public class KsefAuthorizationTests
         var profile = await host.Get<IKsefAuthenticationService>().GetActiveProfileAsync();
         Assert.Equal(KsefAuthenticationType.ExternalSignature, profile!.AuthenticationType);
         Assert.Single(profile.SessionTokens);
+    }
+
+    [Fact]
+    public void P521KeyWithLeadingZeroByte_IsLoadedWithItsCertificate()
+    {
+        // D one byte shorter than the public point's coordinates when written without leading zeros.
+        ECDsa key;
+        do key = ECDsa.Create(ECCurve.NamedCurves.nistP521);
+        while (key.ExportParameters(true).D![0] != 0 || key.ExportParameters(true).Q.X![0] == 0);
+        using var cert = new CertificateRequest($"CN=Jan Testowy, SERIALNUMBER=TINPL-{KsefTestHost.Nip}, C=PL", key, HashAlgorithmName.SHA256)
+            .CreateSelfSigned(DateTimeOffset.Now.AddDays(-1), DateTimeOffset.Now.AddYears(1));
+        var keyPem = key.ExportEncryptedPkcs8PrivateKeyPem("haslo-klucza",
+            new PbeParameters(PbeEncryptionAlgorithm.Aes256Cbc, HashAlgorithmName.SHA256, 10000));
+
+        using var loaded = CertificateHelper.CreateCertificateFromPem(cert.ExportCertificatePem(), keyPem, "haslo-klucza");
+
+        Assert.Equal(key.ExportParameters(true).D, loaded.GetECDsaPrivateKey()!.ExportParameters(true).D);
     }
 
     [Fact]
