@@ -471,7 +471,7 @@ public class KsefInvoiceSenderService : IKsefInvoiceSenderService
                 _logger.LogInformation("Faktura {InvoiceId} zaakceptowana w KSeF. KSeF Number: {KsefNumber}, Acquisition Date: {AcquisitionDate}, Invoicing Date: {InvoicingDate}, Mode: {Mode}",
                     invoiceId, statusInfo.KsefNumber, statusInfo.AcquisitionTimestamp, statusInfo.InvoicingDate, statusInfo.InvoicingMode);
             }
-            else if (!string.IsNullOrEmpty(statusInfo.ErrorMessage))
+            else if (!string.IsNullOrEmpty(statusInfo.ErrorMessage) && !string.IsNullOrEmpty(statusInfo.ProcessingCode))
             {
                 // Błąd w przetwarzaniu
                 invoice.ProcessingStatus = InvoiceProcessingStatus.Rejected;

@@ -128,4 +128,24 @@ public class InvoiceSendingTests
         Assert.Contains("Nie udało się utworzyć sesji wysyłki KSeF", result.Errors);
         Assert.Equal(InvoiceProcessingStatus.New, Reload(host, sale.IdKsefSale).ProcessingStatus);
     }
+
+    [Fact]
+    public async Task StatusCheckWithoutToken_LeavesInvoiceSentForTheNextCheck()
+    {
+        using var host = new KsefTestHost();
+        var sale = await AddNewRowAsync(host, "FV/4/2026", "<Faktura/>");
+        await using (var db = host.Db())
+        {
+            var row = db.KsefSales.Single(s => s.IdKsefSale == sale.IdKsefSale);
+            row.ProcessingStatus = InvoiceProcessingStatus.Sent;
+            row.KsefSessionRefNumber = "20260101-SO-0000000000-0000000000-00";
+            row.KsefRefNumber = "20260101-EE-0000000000-0000000000-00";
+            await db.SaveChangesAsync();
+        }
+
+        var check = await host.Get<IInvoiceProcessorService>().CheckPendingInvoicesAsync();
+
+        Assert.Equal(1, check.Failed);
+        Assert.Equal(InvoiceProcessingStatus.Sent, Reload(host, sale.IdKsefSale).ProcessingStatus);
+    }
 }
