@@ -482,11 +482,12 @@ public partial class PluginConfigurationEditor : ComponentBase
                 var requiredProp = requiredNode?.GetValue<string>();
                 if (string.IsNullOrEmpty(requiredProp)) continue;
                 
-                // Presence is judged by ToString, so a switch set to false ("False") or a number 0
-                // counts as filled. The enum's empty first option stores "", which counts as
-                // missing.
+                // Presence is judged by ToString, or by item count for an array, so a switch set to
+                // false ("False") or a number 0 counts as filled. The enum's empty first option
+                // stores "", which counts as missing.
                 if (!_formValues.ContainsKey(requiredProp) || 
-                    string.IsNullOrWhiteSpace(_formValues[requiredProp]?.ToString()))
+                    string.IsNullOrWhiteSpace(_formValues[requiredProp]?.ToString()) ||
+                    (_formValues[requiredProp] is List<object> requiredList && requiredList.Count == 0))
                 {
                     _validationErrors[requiredProp] = "To pole jest wymagane";
                 }
