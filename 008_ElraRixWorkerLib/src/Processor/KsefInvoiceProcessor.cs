@@ -1,3 +1,4 @@
+using System.Collections.Concurrent;
 using System.Xml;
 using System.Xml.Serialization;
 using Microsoft.EntityFrameworkCore;
@@ -16,6 +17,8 @@ public class KsefInvoiceProcessor : IKsefInvoiceProcessor
     private readonly XmlSchemaValidator _schemaValidator;
     private readonly ISellerConfigurationService _sellerConfigService;
     private readonly ILicenseService _licenseService;
+
+    private static readonly ConcurrentDictionary<bool, XmlSerializer> SerializerCache = new();
 
     /// <summary>
     /// Konstruktor z wstrzykniętymi zależnościami
@@ -220,7 +223,7 @@ public class KsefInvoiceProcessor : IKsefInvoiceProcessor
             overrides.Add(typeof(FakturaFA), nameof(FakturaFA.P_15ZK), attrs);
         }
 
-        XmlSerializer serializer = new XmlSerializer(typeof(Faktura), overrides);
+        XmlSerializer serializer = SerializerCache.GetOrAdd(overrides[typeof(FakturaFA), nameof(FakturaFA.P_15ZK)] != null, _ => new XmlSerializer(typeof(Faktura), overrides));
         XmlWriterSettings settings = new XmlWriterSettings
         {
             Encoding = System.Text.Encoding.UTF8,

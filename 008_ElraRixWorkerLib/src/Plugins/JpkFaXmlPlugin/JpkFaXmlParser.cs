@@ -1,5 +1,6 @@
 using ElraRix.WorkerLib.Plugins.JpkFaXmlPlugin.Models;
 using Microsoft.Extensions.Logging;
+using System.Collections.Concurrent;
 using System.Xml;
 using System.Xml.Serialization;
 
@@ -8,6 +9,8 @@ namespace ElraRix.WorkerLib.Plugins.JpkFaXmlPlugin
     public class JpkFaXmlParser
     {
         private readonly ILogger<JpkFaXmlParser> _logger;
+
+        private static readonly ConcurrentDictionary<string, XmlSerializer> SerializerCache = new();
 
         public JpkFaXmlParser(ILogger<JpkFaXmlParser> logger)
         {
@@ -97,7 +100,7 @@ namespace ElraRix.WorkerLib.Plugins.JpkFaXmlPlugin
 
                 // The root attribute is built from the detected namespace, so one serializer type
                 // handles every schema version that shares the element layout.
-                var serializer = new XmlSerializer(typeof(JpkFaDocument), xmlRootAttr);
+                var serializer = SerializerCache.GetOrAdd(detectedNamespace ?? string.Empty, _ => new XmlSerializer(typeof(JpkFaDocument), xmlRootAttr));
 
                 using (var stringReader = new StringReader(content))
                 using (var xmlReader = XmlReader.Create(stringReader, new XmlReaderSettings
