@@ -152,7 +152,7 @@ public static class CertificateHelper
         // 2048-bit modulus gives 256 bytes, not 257.
         var modulusBytes = rsaParams.Modulus.ToByteArrayUnsigned();
         int halfLength = (modulusBytes.Length + 1) / 2;
-        var rsaParams2 = new RSAParameters
+        var rsaParameters = new RSAParameters
         {
             Modulus = modulusBytes,
             Exponent = rsaParams.PublicExponent.ToByteArrayUnsigned(),
@@ -166,7 +166,7 @@ public static class CertificateHelper
 
         // ImportParameters expects consistent lengths, such as D matching the modulus length and
         // P, Q, DP, DQ and InverseQ at half of it; the values above are padded to these lengths.
-        rsa.ImportParameters(rsaParams2);
+        rsa.ImportParameters(rsaParameters);
 
         logger?.LogInformation(
             "CertificateHelper: Klucz RSA odszyfrowany, rozmiar: {KeySize} bitów",
@@ -206,7 +206,7 @@ public static class CertificateHelper
             "CertificateHelper: Wykryto krzywą EC: {Curve}",
             curveName ?? "custom");
 
-        var ecParams2 = new ECParameters
+        var ecParameters = new ECParameters
         {
             Curve = GetECCurve(domainParams, curveName),
             D = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray((domainParams.N.BitLength + 7) / 8, ecParams.D)
@@ -217,14 +217,14 @@ public static class CertificateHelper
         var publicPoint = domainParams.G.Multiply(ecParams.D).Normalize();
         // Q is derived as G multiplied by D because the decoded private key parameters do not
         // carry the public point.
-        ecParams2.Q = new ECPoint
+        ecParameters.Q = new ECPoint
         {
             X = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(fieldLength, publicPoint.AffineXCoord.ToBigInteger()),
             Y = Org.BouncyCastle.Utilities.BigIntegers.AsUnsignedByteArray(fieldLength, publicPoint.AffineYCoord.ToBigInteger())
         };
 
         // Coordinates are padded to the field size and D to the order length, as import expects.
-        ecdsa.ImportParameters(ecParams2);
+        ecdsa.ImportParameters(ecParameters);
 
         logger?.LogInformation(
             "CertificateHelper: Klucz EC (ECDSA) odszyfrowany, krzywa: {Curve}",

@@ -128,7 +128,7 @@ namespace ElraRix.WorkerLib.Plugins.JpkFaXmlPlugin
                     ValidateDocument(document);
 
                     // Assign wiersze to their respective faktury
-                    AssignWierzeTOFaktury(document);
+                    AssignWierszeToFaktury(document);
 
                     return document;
                 }
@@ -209,7 +209,7 @@ namespace ElraRix.WorkerLib.Plugins.JpkFaXmlPlugin
         /// <summary>
         /// Przypisuje wiersze FakturaWiersz do odpowiednich faktur na podstawie P_2B (numer faktury) == P_2A
         /// </summary>
-        private void AssignWierzeTOFaktury(JpkFaDocument document)
+        private void AssignWierszeToFaktury(JpkFaDocument document)
         {
             if (document.FakturaWiersze == null || document.FakturaWiersze.Count == 0)
             {
@@ -219,8 +219,8 @@ namespace ElraRix.WorkerLib.Plugins.JpkFaXmlPlugin
 
             _logger.LogInformation("Assigning {Count} wierszy to faktury", document.FakturaWiersze.Count);
 
-            // Tworzymy słownik dla szybkiego wyszukiwania faktur po numerze
-            var fakturaDictionary = new Dictionary<string, List<FakturaWierszRecord>>(StringComparer.OrdinalIgnoreCase);
+            // Tworzymy słownik wierszy według numeru faktury (P_2B) dla szybkiego wyszukiwania
+            var wierszeWgNumeruFaktury = new Dictionary<string, List<FakturaWierszRecord>>(StringComparer.OrdinalIgnoreCase);
 
             foreach (var wiersz in document.FakturaWiersze)
             {
@@ -232,12 +232,12 @@ namespace ElraRix.WorkerLib.Plugins.JpkFaXmlPlugin
                     continue;
                 }
 
-                if (!fakturaDictionary.ContainsKey(wiersz.P_2B))
+                if (!wierszeWgNumeruFaktury.ContainsKey(wiersz.P_2B))
                 {
-                    fakturaDictionary[wiersz.P_2B] = new List<FakturaWierszRecord>();
+                    wierszeWgNumeruFaktury[wiersz.P_2B] = new List<FakturaWierszRecord>();
                 }
 
-                fakturaDictionary[wiersz.P_2B].Add(wiersz);
+                wierszeWgNumeruFaktury[wiersz.P_2B].Add(wiersz);
             }
 
             // Przypisujemy wiersze do faktur
@@ -252,16 +252,16 @@ namespace ElraRix.WorkerLib.Plugins.JpkFaXmlPlugin
                     continue;
                 }
 
-                if (fakturaDictionary.TryGetValue(faktura.P_2A, out var wiervierszeDlaFaktury))
+                if (wierszeWgNumeruFaktury.TryGetValue(faktura.P_2A, out var wierszeDlaFaktury))
                 {
                     // The same list instance is handed to every invoice sharing a number, so
                     // duplicate invoice numbers each receive all those lines and assignedCount
                     // counts them once per invoice.
-                    faktura.Wiersze = wiervierszeDlaFaktury;
-                    assignedCount += wiervierszeDlaFaktury.Count;
+                    faktura.Wiersze = wierszeDlaFaktury;
+                    assignedCount += wierszeDlaFaktury.Count;
                     _logger.LogDebug(
                         "Przypisano {Count} wierszy do faktury {InvoiceNumber}",
-                        wiervierszeDlaFaktury.Count,
+                        wierszeDlaFaktury.Count,
                         faktura.P_2A
                     );
                 }
@@ -274,7 +274,7 @@ namespace ElraRix.WorkerLib.Plugins.JpkFaXmlPlugin
             }
 
             // Wyświetlamy wiersze bez przypisanej faktury
-            foreach (var kvp in fakturaDictionary)
+            foreach (var kvp in wierszeWgNumeruFaktury)
             {
                 // Linear scan per key, so cost grows with keys times invoices; it mirrors the
                 // dictionary's case-insensitive comparison.
