@@ -134,8 +134,7 @@ public class HtmlToPdf
             };
 
             // Generowanie PDF
-            var pdfBytes = await page.PdfDataAsync(pdfOptions);
-            return pdfBytes;
+            return await page.PdfDataAsync(pdfOptions);
         }
         catch (Exception ex)
         {

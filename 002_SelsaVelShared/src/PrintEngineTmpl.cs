@@ -82,9 +82,7 @@ public class PrintEngineTmpl : IPrintEngine
             string template = _customTemplate ?? InvoiceHtmlTemplate.GetDefaultTemplate();
 
             // Escaluj dane do szablonu
-            string html = _templateEngine.Render(template, invoiceData);
-
-            return html;
+            return _templateEngine.Render(template, invoiceData);
         }
         catch (Exception ex)
         {

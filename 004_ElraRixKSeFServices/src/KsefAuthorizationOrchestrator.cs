@@ -76,7 +76,7 @@ public class KsefAuthorizationOrchestrator : IKsefAuthorizationOrchestrator
             );
 
             // Process response
-            var result = await ProcessAuthenticationResponseAsync(
+            return await ProcessAuthenticationResponseAsync(
                 response,
                 token,
                 null,
@@ -86,8 +86,6 @@ public class KsefAuthorizationOrchestrator : IKsefAuthorizationOrchestrator
                 rememberCredentials,
                 allowAutoReauthorization,
                 profileName);
-
-            return result;
         }
         catch (Exception ex)
         {
@@ -273,7 +271,7 @@ public async Task<AuthenticationResult> AuthenticateWithExternalSignatureAsync(
             );
 
             // Process response
-            var result = await ProcessAuthenticationResponseAsync(
+            return await ProcessAuthenticationResponseAsync(
                 response,
                 null,
                 null,
@@ -283,8 +281,6 @@ public async Task<AuthenticationResult> AuthenticateWithExternalSignatureAsync(
                 false,
                 false,
                 null);
-
-            return result;
         }
         catch (Exception ex)
         {
@@ -331,7 +327,7 @@ public async Task<AuthenticationResult> AuthenticateWithExternalSignatureAsync(
 
             await _authService.SaveSessionTokenAsync(sessionToken);
 
-            var result = new AuthenticationResult
+            return new AuthenticationResult
             {
                 Success = true,
                 AccessToken = refreshResult.Token,
@@ -340,8 +336,6 @@ public async Task<AuthenticationResult> AuthenticateWithExternalSignatureAsync(
                 RefreshTokenExpiresAt = refreshExpiresAt,
                 SessionReferenceNumber = sessionToken.SessionReferenceNumber
             };
-
-            return result;
         }
         catch (Exception ex)
         {
@@ -704,7 +698,7 @@ public async Task<AuthenticationResult> AuthenticateWithExternalSignatureAsync(
             _logger.LogInformation("Otrzymano tokeny dostępowe: AccessToken i RefreshToken");
 
             // Przetwarzaj odpowiedź autoryzacji (profil i token sesji są zawsze zapisywane)
-            var result = await ProcessAuthenticationResponseAsync(
+            return await ProcessAuthenticationResponseAsync(
                 authResponse,
                 null,
                 null,
@@ -714,8 +708,6 @@ public async Task<AuthenticationResult> AuthenticateWithExternalSignatureAsync(
                 true,
                 false,
                 profileName ?? $"Autoryzacja XAdES {DateTime.Now:yyyy-MM-dd HH:mm}");
-
-            return result;
         }
         catch (Exception ex)
         {
@@ -773,9 +765,7 @@ public async Task<AuthenticationResult> AuthenticateWithExternalSignatureAsync(
             _logger.LogDebug("Podpisany XML (początek): {XmlPreview}", xmlPreview);
 
             // Krok 5: Wyślij podpisany XML do KSeF
-            var result = await AuthenticateWithSignedXmlAsync(signedXml, rememberCredentials, profileName);
-
-            return result;
+            return await AuthenticateWithSignedXmlAsync(signedXml, rememberCredentials, profileName);
         }
         catch (Exception ex)
         {
@@ -800,15 +790,13 @@ public async Task<AuthenticationResult> AuthenticateWithExternalSignatureAsync(
             string organizationIdentifier = "TINPL"; // Kod dla NIP zgodnie ze specyfikacją ETSI EN 319 412-1
             EncryptionMethodEnum encryptionMethod = EncryptionMethodEnum.Rsa;
 
-            var certificate = global::KSeF.Client.Api.Builders.X509Certificates.SelfSignedCertificateForSignatureBuilder.Create()
+            return global::KSeF.Client.Api.Builders.X509Certificates.SelfSignedCertificateForSignatureBuilder.Create()
                 .WithGivenName("A")
                 .WithSurname("R")
                 .WithSerialNumber(organizationIdentifier + "-" + serialNumber)
                 .WithCommonName("A R")  // CommonName = "Imię Nazwisko"
                 .AndEncryptionType(encryptionMethod)
                 .Build();
-
-            return certificate;
         }
         catch (Exception ex)
         {

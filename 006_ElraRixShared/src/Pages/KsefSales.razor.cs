@@ -721,8 +721,7 @@ namespace ElraRix.Shared.Pages
                     return null;
                 }
 
-                var html = await VisualizationService.GenerateVisualizationHtmlAsync(sale);
-                return html;
+                return await VisualizationService.GenerateVisualizationHtmlAsync(sale);
             }
             catch (Exception ex)
             {

@@ -251,13 +251,11 @@ public static class ServiceCollectionExtensions
                     return null!;
                 }
 
-                var context = new KsefAuthenticationContext
+                return new KsefAuthenticationContext
                 {
                     ContextValue = contextValue,
                     ContextType = isNip ? global::KSeF.Client.Core.Models.Authorization.AuthenticationTokenContextIdentifierType.Nip : global::KSeF.Client.Core.Models.Authorization.AuthenticationTokenContextIdentifierType.InternalId
                 };
-
-                return context;
             }
             catch (Exception ex)
             {
