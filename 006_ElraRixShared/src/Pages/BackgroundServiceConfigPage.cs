@@ -33,12 +33,11 @@ namespace ElraRix.Shared.Pages
             __builder.OpenElement(7, "p");
             __builder.AddAttribute(8, "class", "text-muted");
             __builder.AddMarkupContent(9, "\r\n        Ustaw interwały czasowe dla procesów działających w tle. \r\n        Dozwolony zakres: ");
-            // The range 30–600 is written out here, in every input's min/max and in the
-            // information card below. A change to the limits has to be made in all of these places
-            // and in the model's validation to stay consistent.
-            __builder.AddContent(10, 30);
+            // The range is the model's MIN_INTERVAL_SECONDS to MAX_INTERVAL_SECONDS, shown here, in
+            // every input's min/max and in the information card below.
+            __builder.AddContent(10, BackgroundServiceConfiguration.MIN_INTERVAL_SECONDS);
             __builder.AddContent(11, " - ");
-            __builder.AddContent(12, 600);
+            __builder.AddContent(12, BackgroundServiceConfiguration.MAX_INTERVAL_SECONDS);
             __builder.AddMarkupContent(13, " sekund.\r\n    ");
             __builder.CloseElement();
             if (!string.IsNullOrEmpty(errorMessage))
@@ -90,7 +89,7 @@ namespace ElraRix.Shared.Pages
                          configuration
                 );
                 // SaveConfiguration runs only when the DataAnnotations validator reports the model
-                // as valid. An invalid form never reaches the service. The 30 and 600 passed to
+                // as valid. An invalid form never reaches the service. The limits passed to
                 // each input are only HTML min/max attributes for the browser. Any check on the
                 // submitted values comes from annotations on the model.
                 __builder.AddComponentParameter(37, "OnValidSubmit", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Forms.EditContext>(this, 
@@ -119,9 +118,9 @@ namespace ElraRix.Shared.Pages
                     // writes the parsed value back into configuration, and the last lambda tells
                     // the validation message which field it belongs to.
                     __Blazor.ElraRix.Shared.Pages.BackgroundServiceConfigPage.TypeInference.CreateInputNumber_0<int>(__builder2, 53, 54, "form-control", 55, 
-                                                                                           30
+                                                                                           BackgroundServiceConfiguration.MIN_INTERVAL_SECONDS
                     , 56, 
-                                                       600
+                                                       BackgroundServiceConfiguration.MAX_INTERVAL_SECONDS
                     , 57, 
                                                                                 configuration.ScannerIntervalSeconds
                     , 58, Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred(this, __value => configuration.ScannerIntervalSeconds = __value, configuration.ScannerIntervalSeconds), 59, () => configuration.ScannerIntervalSeconds);
@@ -162,9 +161,9 @@ namespace ElraRix.Shared.Pages
                     __builder2.OpenElement(84, "div");
                     __builder2.AddAttribute(85, "class", "input-group");
                     __Blazor.ElraRix.Shared.Pages.BackgroundServiceConfigPage.TypeInference.CreateInputNumber_2<int>(__builder2, 86, 87, "form-control", 88, 
-                                                                                           30
+                                                                                           BackgroundServiceConfiguration.MIN_INTERVAL_SECONDS
                     , 89, 
-                                                       600
+                                                       BackgroundServiceConfiguration.MAX_INTERVAL_SECONDS
                     , 90, 
                                                                                 configuration.SenderSendIntervalSeconds
                     , 91, Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred(this, __value => configuration.SenderSendIntervalSeconds = __value, configuration.SenderSendIntervalSeconds), 92, () => configuration.SenderSendIntervalSeconds);
@@ -182,9 +181,9 @@ namespace ElraRix.Shared.Pages
                     __builder2.OpenElement(103, "div");
                     __builder2.AddAttribute(104, "class", "input-group");
                     __Blazor.ElraRix.Shared.Pages.BackgroundServiceConfigPage.TypeInference.CreateInputNumber_4<int>(__builder2, 105, 106, "form-control", 107, 
-                                                                                           30
+                                                                                           BackgroundServiceConfiguration.MIN_INTERVAL_SECONDS
                     , 108, 
-                                                       600
+                                                       BackgroundServiceConfiguration.MAX_INTERVAL_SECONDS
                     , 109, 
                                                                                 configuration.SenderCheckIntervalSeconds
                     , 110, Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred(this, __value => configuration.SenderCheckIntervalSeconds = __value, configuration.SenderCheckIntervalSeconds), 111, () => configuration.SenderCheckIntervalSeconds);
@@ -202,9 +201,9 @@ namespace ElraRix.Shared.Pages
                     __builder2.OpenElement(122, "div");
                     __builder2.AddAttribute(123, "class", "input-group");
                     __Blazor.ElraRix.Shared.Pages.BackgroundServiceConfigPage.TypeInference.CreateInputNumber_6<int>(__builder2, 124, 125, "form-control", 126, 
-                                                                                           30
+                                                                                           BackgroundServiceConfiguration.MIN_INTERVAL_SECONDS
                     , 127, 
-                                                       600
+                                                       BackgroundServiceConfiguration.MAX_INTERVAL_SECONDS
                     , 128, 
                                                                                 configuration.SenderUpoIntervalSeconds
                     , 129, Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred(this, __value => configuration.SenderUpoIntervalSeconds = __value, configuration.SenderUpoIntervalSeconds), 130, () => configuration.SenderUpoIntervalSeconds);
@@ -267,9 +266,9 @@ namespace ElraRix.Shared.Pages
                     __builder2.OpenElement(169, "div");
                     __builder2.AddAttribute(170, "class", "input-group");
                     __Blazor.ElraRix.Shared.Pages.BackgroundServiceConfigPage.TypeInference.CreateInputNumber_8<int>(__builder2, 171, 172, "form-control", 173, 
-                                                                                           30
+                                                                                           BackgroundServiceConfiguration.MIN_INTERVAL_SECONDS
                     , 174, 
-                                                       600
+                                                       BackgroundServiceConfiguration.MAX_INTERVAL_SECONDS
                     , 175, 
                                                                                 configuration.EmailSendIntervalSeconds
                     , 176, Microsoft.AspNetCore.Components.EventCallback.Factory.CreateInferred(this, __value => configuration.EmailSendIntervalSeconds = __value, configuration.EmailSendIntervalSeconds), 177, () => configuration.EmailSendIntervalSeconds);
@@ -358,9 +357,9 @@ namespace ElraRix.Shared.Pages
                 __builder.OpenElement(220, "li");
                 __builder.AddMarkupContent(221, "Dozwolony zakres interwałów: ");
                 __builder.OpenElement(222, "strong");
-                __builder.AddContent(223, 30);
+                __builder.AddContent(223, BackgroundServiceConfiguration.MIN_INTERVAL_SECONDS);
                 __builder.AddContent(224, " - ");
-                __builder.AddContent(225, 600);
+                __builder.AddContent(225, BackgroundServiceConfiguration.MAX_INTERVAL_SECONDS);
                 __builder.AddContent(226, " sekund");
                 __builder.CloseElement();
                 __builder.AddContent(227, ".");
