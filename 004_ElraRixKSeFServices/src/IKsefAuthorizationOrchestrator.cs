@@ -3,18 +3,18 @@ using KSeF.Client.Core.Models.Authorization;
 namespace ElraRix.KSeF.Services;
 
 /// <summary>
-/// Serwis orkiestrujƒÖcy ca≈Çy proces uwierzytelniania w systemie KSeF
-/// Odpowiedzialno≈õƒá: Koordynacja ca≈Çego procesu od challenge do access token
+/// Serwis orkiestrujący cały proces uwierzytelniania w systemie KSeF
+/// Odpowiedzialność: Koordynacja całego procesu od challenge do access token
 /// </summary>
 public interface IKsefAuthorizationOrchestrator
 {
     /// <summary>
-    /// Wykonuje pe≈Çny proces uwierzytelniania z u≈ºyciem tokena KSeF
+    /// Wykonuje pełny proces uwierzytelniania z użyciem tokena KSeF
     /// </summary>
     /// <param name="token">Token KSeF</param>
     /// <param name="contextIdentifierValue">NIP kontekstu</param>
-    /// <param name="contextType">Typ kontekstu (domy≈õlnie Nip)</param>
-    /// <param name="rememberCredentials">Czy zapamiƒôtaƒá credentials w bazie</param>
+    /// <param name="contextType">Typ kontekstu (domyślnie Nip)</param>
+    /// <param name="rememberCredentials">Czy zapamiętać credentials w bazie</param>
     /// <param name="profileName">Nazwa profilu (opcjonalna)</param>
     /// <returns>Wynik uwierzytelniania</returns>
     Task<AuthenticationResult> AuthenticateWithTokenAsync(
@@ -25,7 +25,7 @@ public interface IKsefAuthorizationOrchestrator
         string? profileName = null);
 
     /// <inheritdoc cref="AuthenticateWithTokenAsync(string, string, AuthenticationTokenContextIdentifierType, bool, string?)" />
-    /// <param name="allowAutoReauthorization">Czy zezwoliƒá na automatyczne ponowne uwierzytelnienie przy wyga≈õniƒôciu tokena autoryzacji</param>
+    /// <param name="allowAutoReauthorization">Czy zezwolić na automatyczne ponowne uwierzytelnienie przy wygaśnięciu tokena autoryzacji</param>
     Task<AuthenticationResult> AuthenticateWithTokenAsync(
         string token,
         string contextIdentifierValue,
@@ -35,14 +35,14 @@ public interface IKsefAuthorizationOrchestrator
         string? profileName = null);
 
     /// <summary>
-    /// Wykonuje pe≈Çny proces uwierzytelniania z u≈ºyciem certyfikatu w formacie PKCS#12
+    /// Wykonuje pełny proces uwierzytelniania z użyciem certyfikatu w formacie PKCS#12
     /// </summary>
     /// <param name="certificate">Certyfikat ukodowany w Base64 (PKCS#12)</param>
     /// <param name="privateKey">Klucz prywatny w formacie PEM</param>
-    /// <param name="password">Has≈Ço chroniƒÖce certyfikat PKCS#12 (opcjonalne)</param>
+    /// <param name="password">Hasło chroniące certyfikat PKCS#12 (opcjonalne)</param>
     /// <param name="contextIdentifierValue">NIP kontekstu</param>
-    /// <param name="contextType">Typ kontekstu (domy≈õlnie Nip)</param>
-    /// <param name="rememberCredentials">Czy zapamiƒôtaƒá credentials w bazie</param>
+    /// <param name="contextType">Typ kontekstu (domyślnie Nip)</param>
+    /// <param name="rememberCredentials">Czy zapamiętać credentials w bazie</param>
     /// <param name="profileName">Nazwa profilu (opcjonalna)</param>
     /// <returns>Wynik uwierzytelniania</returns>
     Task<AuthenticationResult> AuthenticateWithCertificateAsync(
@@ -55,7 +55,7 @@ public interface IKsefAuthorizationOrchestrator
         string? profileName = null);
 
     /// <inheritdoc cref="AuthenticateWithCertificateAsync(string, string, string?, string, AuthenticationTokenContextIdentifierType, bool, string?)" />
-    /// <param name="allowAutoReauthorization">Czy zezwoliƒá na automatyczne ponowne uwierzytelnienie przy wyga≈õniƒôciu tokena autoryzacji</param>
+    /// <param name="allowAutoReauthorization">Czy zezwolić na automatyczne ponowne uwierzytelnienie przy wygaśnięciu tokena autoryzacji</param>
     Task<AuthenticationResult> AuthenticateWithCertificateAsync(
         string certificate,
         string privateKey,
@@ -67,10 +67,10 @@ public interface IKsefAuthorizationOrchestrator
         string? profileName = null);
 
     /// <summary>
-    /// Wykonuje pe≈Çny proces uwierzytelniania z zewnƒôtrznym podpisem XML
-    /// Generuje request, wysy≈Ça do zewnƒôtrznego serwisu podpisu (MCU) i autoryzuje
+    /// Wykonuje pełny proces uwierzytelniania z zewnętrznym podpisem XML
+    /// Generuje request, wysyła do zewnętrznego serwisu podpisu (MCU) i autoryzuje
     /// </summary>
-    /// <param name="xmlSigner">Funkcja podpisujƒÖca XML (np. wysy≈ÇajƒÖca do MCU)</param>
+    /// <param name="xmlSigner">Funkcja podpisująca XML (np. wysyłająca do MCU)</param>
     /// <param name="contextIdentifierValue">NIP kontekstu</param>
     /// <param name="contextType">Typ kontekstu</param>
     /// <param name="identifierType">Typ identyfikatora subjektu</param>
@@ -83,7 +83,7 @@ public interface IKsefAuthorizationOrchestrator
 
     /// <summary>
     /// Generuje plik AuthTokenRequest XML bez podpisywania i autoryzacji
-    /// U≈ºyteczne gdy chcesz podpisaƒá XML zewnƒôtrznie (np. przez MCU/ATOL)
+    /// Użyteczne gdy chcesz podpisać XML zewnętrznie (np. przez MCU/ATOL)
     /// </summary>
     /// <param name="contextIdentifierValue">NIP kontekstu</param>
     /// <param name="contextType">Typ kontekstu</param>
@@ -95,11 +95,11 @@ public interface IKsefAuthorizationOrchestrator
         AuthenticationTokenSubjectIdentifierTypeEnum identifierType);
 
     /// <summary>
-    /// Autoryzuje z wcze≈õniej za≈ºƒÖdanym wyzwaniem i podpisanym XML
-    /// Przydatne gdy ju≈º masz podpisany plik z zewnƒôtrznego ≈∫r√≥d≈Ça
+    /// Autoryzuje z wcześniej zażądanym wyzwaniem i podpisanym XML
+    /// Przydatne gdy już masz podpisany plik z zewnętrznego źródła
     /// </summary>
     /// <param name="signedXml">Podpisany XML (Base64)</param>
-    /// <param name="rememberCredentials">Czy zapamiƒôtaƒá credentials w bazie</param>
+    /// <param name="rememberCredentials">Czy zapamiętać credentials w bazie</param>
     /// <param name="profileName">Nazwa profilu (opcjonalna)</param>
     /// <returns>Wynik uwierzytelniania</returns>
     Task<AuthenticationResult> AuthenticateWithSignedXmlAsync(
@@ -108,14 +108,14 @@ public interface IKsefAuthorizationOrchestrator
         string? profileName = null);
 
     /// <summary>
-    /// Wykonuje pe≈Çny proces uwierzytelniania z wygenerowanym certyfikatem self-signed
-    /// U≈ºyteczne dla piaskownicy i test√≥w gdzie nie masz prawdziwego certyfikatu
+    /// Wykonuje pełny proces uwierzytelniania z wygenerowanym certyfikatem self-signed
+    /// Użyteczne dla piaskownicy i testów gdzie nie masz prawdziwego certyfikatu
     /// </summary>
     /// <param name="contextIdentifierValue">NIP kontekstu (lub inny )</param>
-    /// <param name="contextType">Typ kontekstu (domy≈õlnie Nip)</param>
-    /// <param name="identifierType">Typ identyfikatora subjektu (domy≈õlnie Nip)</param>
+    /// <param name="contextType">Typ kontekstu (domyślnie Nip)</param>
+    /// <param name="identifierType">Typ identyfikatora subjektu (domyślnie Nip)</param>
     /// <param name="subjectName">Nazwa subjektu dla certyfikatu (np. "Firma Test")</param>
-    /// <param name="rememberCredentials">Czy zapamiƒôtaƒá credentials w bazie</param>
+    /// <param name="rememberCredentials">Czy zapamiętać credentials w bazie</param>
     /// <param name="profileName">Nazwa profilu (opcjonalna)</param>
     /// <returns>Wynik uwierzytelniania</returns>
     Task<AuthenticationResult> AuthenticateWithSelfSignedCertificateAsync(
@@ -127,30 +127,30 @@ public interface IKsefAuthorizationOrchestrator
         string? profileName = null);
 
     /// <summary>
-    /// Od≈õwie≈ºa access token u≈ºywajƒÖc refresh tokena z bazy danych
+    /// Odświeża access token używając refresh tokena z bazy danych
     /// </summary>
     /// <param name="credentialsId">ID credentials w bazie danych</param>
-    /// <returns>Wynik od≈õwie≈ºenia tokena</returns>
+    /// <returns>Wynik odświeżenia tokena</returns>
     Task<AuthenticationResult> RefreshAccessTokenAsync(int credentialsId);
 
     /// <summary>
-    /// Pobiera aktualny access token (od≈õwie≈ºa automatycznie je≈õli wygas≈Ç i auto-reauthorization jest w≈ÇƒÖczony)
+    /// Pobiera aktualny access token (odświeża automatycznie jeśli wygasł i auto-reauthorization jest włączony)
     /// </summary>
-    /// <returns>Aktualny access token lub null je≈õli brak uwierzytelnienia</returns>
+    /// <returns>Aktualny access token lub null jeśli brak uwierzytelnienia</returns>
     Task<string?> GetValidAccessTokenAsync();
 
     /// <summary>
-    /// Pobiera aktualny access token z uwzglƒôdnieniem konkretnego profilu firmowego.
-    /// Pozwala to na przyk≈Çad u≈ºywaƒá tokena firmowego do pobierania informacji o klientach indywidualnych.
+    /// Pobiera aktualny access token z uwzględnieniem konkretnego profilu firmowego.
+    /// Pozwala to na przykład używać tokena firmowego do pobierania informacji o klientach indywidualnych.
     /// </summary>
-    /// <param name="contextProvider">Funkcja zwracajƒÖca kontekst uwierzytelnienia (np. dane z firmy na podstawie sprzeda≈ºy)</param>
+    /// <param name="contextProvider">Funkcja zwracająca kontekst uwierzytelnienia (np. dane z firmy na podstawie sprzedaży)</param>
     /// <returns>Aktualny access token</returns>
     Task<string?> GetValidAccessTokenAsync(Func<Task<KsefAuthenticationContext?>> contextProvider);
 
     /// <summary>
-    /// Wykonuje automatyczne ponowne uwierzytelnienie u≈ºywajƒÖc zapamiƒôtanych credentials
+    /// Wykonuje automatyczne ponowne uwierzytelnienie używając zapamiętanych credentials
     /// </summary>
-    /// <param name="contextProvider">Funkcja zwracajƒÖca kontekst uwierzytelnienia (np. dane z firmy na podstawie sprzeda≈ºy)</param>
+    /// <param name="contextProvider">Funkcja zwracająca kontekst uwierzytelnienia (np. dane z firmy na podstawie sprzedaży)</param>
     /// <returns>Wynik uwierzytelniania</returns>
     Task<AuthenticationResult> TryAutoReauthorizeAsync(Func<Task<KsefAuthenticationContext?>> contextProvider);
 }

@@ -4,23 +4,23 @@ using ElraRix.Data;
 namespace ElraRix.KSeF.Services;
 
 /// <summary>
-/// Interfejs serwisu do wysy≈Çania faktur do systemu KSeF
+/// Interfejs serwisu do wysyłania faktur do systemu KSeF
 /// </summary>
 public interface IKsefInvoiceSenderService
 {
     /// <summary>
-    /// Tworzy sesjƒô interaktywnƒÖ w systemie KSeF
+    /// Tworzy sesję interaktywną w systemie KSeF
     /// </summary>
     /// <returns>Informacje o utworzonej sesji</returns>
     Task<InvoiceSessionInfo> CreateOnlineSessionAsync();
     
     /// <summary>
-    /// Wysy≈Ça fakturƒô do systemu KSeF
+    /// Wysyła fakturę do systemu KSeF
     /// </summary>
     /// <param name="invoiceXml">XML faktury w formacie FA(3)</param>
     /// <param name="sessionReference">Numer referencyjny sesji</param>
     /// <param name="encryptionData">Dane szyfrowania</param>
-    /// <returns>Wynik wys≈Çania faktury</returns>
+    /// <returns>Wynik wysłania faktury</returns>
     Task<InvoiceSendResult> SendInvoiceAsync(string invoiceXml, string sessionReference, EncryptionData encryptionData);
     
     /// <summary>
@@ -32,12 +32,12 @@ public interface IKsefInvoiceSenderService
     Task<InvoiceStatusInfo> CheckInvoiceStatusAsync(string sessionReference, string invoiceReference);
     
     /// <summary>
-    /// Pobiera UPO (Urzƒôdowe Po≈õwiadczenie Odbioru) dla faktury
+    /// Pobiera UPO (Urzędowe Poświadczenie Odbioru) dla faktury
     /// </summary>
     /// <param name="upoUrl">URL do pobrania UPO</param>
-    /// <returns>Zawarto≈õƒá UPO w formacie XML</returns>
-    /// <exception cref="InvalidOperationException">Gdy bƒÖd≈∫ token uwierzytelnienia nie jest dostƒôpny, bƒÖd≈∫ ≈ºƒÖdanie HTTP nie powiod≈Ço siƒô</exception>
-    /// <exception cref="TaskCanceledException">Przy timeout (domy≈õlnie 60 sekund)</exception>
+    /// <returns>Zawartość UPO w formacie XML</returns>
+    /// <exception cref="InvalidOperationException">Gdy bądź token uwierzytelnienia nie jest dostępny, bądź żądanie HTTP nie powiodło się</exception>
+    /// <exception cref="TaskCanceledException">Przy timeout (domyślnie 60 sekund)</exception>
     Task<string> DownloadUpoAsync(string upoUrl);
     
     /// <summary>
@@ -47,10 +47,10 @@ public interface IKsefInvoiceSenderService
     Task SaveSessionToDatabase(InvoiceSessionInfo sessionInfo);
     
     /// <summary>
-    /// Aktualizuje status faktury w bazie danych po wys≈Çaniu
+    /// Aktualizuje status faktury w bazie danych po wysłaniu
     /// </summary>
     /// <param name="invoiceId">ID faktury w bazie danych</param>
-    /// <param name="sendResult">Wynik wys≈Çania faktury</param>
+    /// <param name="sendResult">Wynik wysłania faktury</param>
     /// <param name="sessionReference">Numer referencyjny sesji</param>
     Task UpdateInvoiceStatusAfterSendAsync(Guid invoiceId, InvoiceSendResult sendResult, string sessionReference);
     
@@ -62,9 +62,9 @@ public interface IKsefInvoiceSenderService
     Task UpdateInvoiceStatusAfterCheckAsync(Guid invoiceId, InvoiceStatusInfo statusInfo);
     
     /// <summary>
-    /// Aktualizuje fakturƒô w bazie danych o pobrane UPO
+    /// Aktualizuje fakturę w bazie danych o pobrane UPO
     /// </summary>
     /// <param name="invoiceId">ID faktury w bazie danych</param>
-    /// <param name="upoXml">Zawarto≈õƒá UPO w formacie XML</param>
+    /// <param name="upoXml">Zawartość UPO w formacie XML</param>
     Task UpdateInvoiceWithUpoAsync(Guid invoiceId, string upoXml);
 }
