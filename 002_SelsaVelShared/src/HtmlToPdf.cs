@@ -110,11 +110,11 @@ public class HtmlToPdf
             await using var page = await browser.NewPageAsync();
 
             // Ustawienie zawartości HTML
-            await page.SetContentAsync(htmlContent, new NavigationOptions
+            await page.SetContentAsync(htmlContent, new SetContentOptions
             {
                 WaitUntil =
                 [
-                    WaitUntilNavigation.Networkidle0
+                    WaitUntilNavigation.Load
                 ]
             });
 
