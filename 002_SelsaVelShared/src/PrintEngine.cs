@@ -74,6 +74,7 @@ public class PrintEngine : IPrintEngine
             {
                 Console.WriteLine("Wystąpił błąd podczas wizualizacji faktury:");
                 Console.WriteLine(ex.Message);
+                throw new InvalidOperationException($"Błąd generowania HTML: {ex.Message}", ex);
             }
 
             return output.ToString();

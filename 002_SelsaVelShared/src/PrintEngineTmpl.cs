@@ -94,7 +94,7 @@ public class PrintEngineTmpl : IPrintEngine
     /// Konwertuje dane QR do formatu Base64 PNG
     /// Obsługuje: już wygenerowane Base64, URLs, lub samo wygenerowanie QR z plaintext
     /// </summary>
-    private static string ConvertToBase64Image(string qrInput)
+    internal static string ConvertToBase64Image(string qrInput)
     {
         if (string.IsNullOrWhiteSpace(qrInput))
             return string.Empty;
@@ -125,7 +125,7 @@ public class PrintEngineTmpl : IPrintEngine
     /// Obsługuje: już wygenerowane Base64, URLs, lub samo wygenerowanie QR z plaintext
     /// Etykieta umieszczana w prawym dolnym rogu
     /// </summary>
-    private static string ConvertToBase64ImageWithLabel(string qrInput, string label)
+    internal static string ConvertToBase64ImageWithLabel(string qrInput, string label)
     {
         if (string.IsNullOrWhiteSpace(qrInput))
             return string.Empty;

@@ -218,7 +218,7 @@ public class PrintEngineXslMF : IPrintEngine
                 if (blockEnd >= 0)
                 {
                     blockEnd += 4; // za znakiem </b>
-                    string qrKSeFHtml = $"<br/><img src=\"{WebUtility.HtmlEncode(ksef_qr)}\" alt=\"KSeF QR\" style=\"max-width:200px;\"/>";
+                    string qrKSeFHtml = $"<br/><img src=\"{WebUtility.HtmlEncode(PrintEngineTmpl.ConvertToBase64Image(ksef_qr))}\" alt=\"KSeF QR\" style=\"max-width:200px;\"/>";
                     result = result.Insert(blockEnd, qrKSeFHtml);
                 }
             }
@@ -232,7 +232,7 @@ public class PrintEngineXslMF : IPrintEngine
             int bodyClosePos = result.LastIndexOf(bodyCloseTag, StringComparison.OrdinalIgnoreCase);
             if (bodyClosePos >= 0)
             {
-                string qrOfflineHtml = $"<div style=\"text-align:center;margin-top:20px;\"><img src=\"{WebUtility.HtmlEncode(offline_qr)}\" alt=\"Offline QR\" style=\"max-width:200px;\"/></div>";
+                string qrOfflineHtml = $"<div style=\"text-align:center;margin-top:20px;\"><img src=\"{WebUtility.HtmlEncode(PrintEngineTmpl.ConvertToBase64ImageWithLabel(offline_qr, "CERTYFIKAT"))}\" alt=\"Offline QR\" style=\"max-width:200px;\"/></div>";
                 result = result.Insert(bodyClosePos, qrOfflineHtml);
             }
         }

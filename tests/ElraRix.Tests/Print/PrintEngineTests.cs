@@ -59,6 +59,10 @@ public class PrintEngineTests
 
         Assert.Contains($"Nr KSeF: <b>{PrintSample.KsefNumber}</b><br/><img src=\"data:image/png;base64,AAAA\"", html);
         Assert.Contains("Usługa doradcza", html);
+
+        // Links, as the template engine takes them, become PNG QR codes, not raw image sources.
+        var fromLinks = new PrintEngineXslMF().PrintHtml(PrintSample.Xml, PrintSample.KsefNumber, KsefLink, CertificateLink);
+        Assert.Equal(2, Regex.Matches(fromLinks, "<img src=\"data:image/png;base64,").Count);
     }
 
     [Fact]
@@ -68,6 +72,12 @@ public class PrintEngineTests
 
         Assert.Contains($"Nr KSeF: <b>{PrintSample.KsefNumber}</b>", html);
         Assert.Contains("FV/1/2026", html);
+    }
+
+    [Fact]
+    public void PrintEngine_MalformedXml_Throws_InsteadOfReturningEmptyHtml()
+    {
+        Assert.Throws<InvalidOperationException>(() => new PrintEngine().PrintHtml("<Faktura>", PrintSample.KsefNumber, null, null));
     }
 
     [Fact]
